@@ -1,0 +1,124 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+public class DiceStoreManager : MonoBehaviour
+{
+    /// <summary>
+    /// Count of prize slots filled so far; only slots below this index get their stored face
+    /// restored in Start.
+    /// </summary>
+    public static int DiceStoreStep = 0;
+    public Image[] DiceImages;
+    public Sprite[] DiceSprites;
+    public GameObject DiceRollButton;
+    Animator animDiceRoller;
+    bool bRolling;
+
+    // Use this for initialization
+    void Start()
+    {
+        DiceStoreStep = PlayerPrefs.GetInt("DiceStoreStep", 0);
+
+        for (int i = 0; i < DiceImages.Length; i++)
+        {
+            if (i < DiceStoreStep)
+            {
+                int num = PlayerPrefs.GetInt("DiceStoreStep" + i, 0);
+                // Missing keys read as 0, so DiceSprites[0] is the face for an unset slot.
+                DiceImages[i].sprite = DiceSprites[num];
+            }
+        }
+
+        animDiceRoller = DiceRollButton.GetComponent<Animator>();
+        animDiceRoller.enabled = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+    public void OnClickDiceRoll()
+    {
+        if (!BCanClickDiceRoll())
+            return;
+
+        AudioController.SharedInstance().PlayButtonSound();
+        Roll();
+    }
+
+    public void Roll()
+    {
+        if (bRolling)
+            return;
+
+        animDiceRoller.enabled = true;
+        bRolling = true;
+        // 1..6, used directly as an index into DiceSprites, so that array needs at least 7
+        // entries.
+        int myRandNum = MyRandomInt(6) + 1;
+
+
+        animDiceRoller.Play(0);
+        StartCoroutine(ShowActiveNumber(0.5f, myRandNum));
+    }
+
+    IEnumerator ShowActiveNumber(float dt, int num)
+    {
+        yield return new WaitForSeconds(dt);
+
+        DiceRollButton.GetComponent<Image>().sprite = DiceSprites[num];   
+        bRolling = false;
+        animDiceRoller.enabled = false;
+
+        PlayerPrefs.SetInt("DiceStoreStep" + DiceStoreStep, num);
+        DiceImages[DiceStoreStep].sprite = DiceSprites[num];
+
+        // Held at 2, so every roll after the third overwrites slot 2.
+        DiceStoreStep = Mathf.Clamp(DiceStoreStep + 1, 0, 2);
+        AudioController.SharedInstance().PlayMatchSound();
+    }
+
+    bool BCanClickDiceRoll()
+    {
+        int last_d = PlayerPrefs.GetInt("LastDay", 0);
+
+        System.DateTime curr_d = System.DateTime.Now;
+        // Builds a local-time day key in the form yyyymmdd, so any later calendar day compares
+        // larger.
+        int curr_key = curr_d.Year * 10000 + curr_d.Month * 100 + curr_d.Day;
+
+        if (curr_key > last_d)
+        {
+            // Stored before returning, so a second click on the same day is refused.
+            PlayerPrefs.SetInt("LastDay", curr_key);
+            return true;
+        }
+        Debug.Log(curr_d);
+        return false;
+    }
+
+
+    int MyRandomInt(int modd)
+    {
+        // get four random bytes from generator
+        byte[] bytes = System.Guid.NewGuid().ToByteArray();
+        // convert four bytes to an integer
+        int for_modd = (System.Math.Abs(System.BitConverter.ToInt32(bytes, 0)));
+
+        int return_value = for_modd % modd;
+        return return_value;
+    }
+
+    public void OnClickPrize()
+    {
+        AudioController.SharedInstance().PlayButtonSound();
+
+        SceneManager.LoadSceneAsync("Prize", LoadSceneMode.Additive);
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Prize"));
+    }
+}

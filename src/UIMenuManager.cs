@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Main menu handlers.
+/// </summary>
+public class UIMenuManager : MonoBehaviour {
+
+    // Use this for initialization
+    void Start () {
+    }
+	
+	// Update is called once per frame
+	void Update () {
+    }
+
+    public void OnClickFBButton()
+    {
+    }
+
+    public void OnClickFreeButton()
+    {
+        AudioController.SharedInstance().PlayButtonSound();
+        // Loads the mode selection scene in place of the current one.
+        Application.LoadLevel("SelectMode");
+    }
+}
