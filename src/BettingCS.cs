@@ -13,7 +13,7 @@ public class BettingCS : MonoBehaviour {
     int iBet = 500;    
 
 	void Start () {
-        if (GameInfo.gGameMode == GameInfo.GameMode.OfflineMode)
+        if (GameInfo.gGameMode == GameInfo.GameMode.Offline)
             this.gameObject.SetActive(false);
 
         if (GameInfo.gGameMode == GameInfo.GameMode.PvPMode)

@@ -18,7 +18,7 @@ public class BettingOfflineCS : MonoBehaviour
 
     void Start()
     {
-        if (GameInfo.gGameMode != GameInfo.GameMode.OfflineMode)
+        if (GameInfo.gGameMode != GameInfo.GameMode.Offline)
             this.gameObject.SetActive(false);
 
         betAmount.text = iBet.ToString();

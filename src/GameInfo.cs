@@ -8,6 +8,7 @@ public class GameInfo : MonoBehaviour
         MasterMode,
         QuickMode,
         TeamMode,
+        None,
     }
 
     public enum GameMode
@@ -17,7 +18,8 @@ public class GameInfo : MonoBehaviour
         Player4Mode,
         TeamMode,
         FriendMode,
-        None
+        None,
+        Player1Mode
     }
 
     public static string PlayerName = "Guest4523";    

@@ -202,7 +202,7 @@ public class Player : MonoBehaviour {
         {
             if(GameInfo.gBetMode == GameInfo.BetMode.QuickMode || 
                 GameInfo.gBetMode == GameInfo.BetMode.MasterMode || 
-                GameInfo.gBetMode == GameInfo.BetMode.NormalMode)
+                GameInfo.gBetMode == GameInfo.BetMode.None)
             {
                 if (!GameManager.Instance.bCanGoHome[PlayerID])
                     return false;
