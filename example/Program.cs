@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using EngineHost;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -21,5 +22,65 @@ public static class Program
         Host.Step(2);
         Say("Free pressed: loaded " + Host.ActiveScene + " with modes "
             + string.Join(", ", new[] { "1on1", "4players", "offline", "friendmode" }.Where(n => Host.Find(n)?.GetComponent<SelectModeCS>() != null)));
+
+        Host.Find("friendmode").GetComponent<SelectModeCS>().OnClickThisButton();
+        Host.Step(2);
+        Say("friendmode pressed: loaded " + Host.ActiveScene + " for " + GameInfo.PlayerOfflineNames[0] + " and " + GameInfo.PlayerOfflineNames[1]);
+        Host.GameLog = false;
+        string winner = PlayOffline(Say);
+        Host.GameLog = true;
+        Say(winner == null ? "no winner within the time allowed" : "game over: " + winner + ", scene " + Host.ActiveScene);
+    }
+
+    /// <summary>
+    /// Plays the offline game as its players would: press the current seat's dice button, tap the
+    /// first flashing token, tap the first die shown, until the game-over screen names the winner.
+    /// </summary>
+    public static string PlayOffline(Action<string> say, float maxSeconds = 3600f)
+    {
+        GameManager gm = GameManager.Instance;
+        int seats = gm.players.Length;
+        int[][] last = gm.players.Select(p => new int[4]).ToArray();
+        for (int p = 0; p < seats; p++) for (int u = 0; u < 4; u++) last[p][u] = -1;
+        float end = Host.Time + maxSeconds;
+        while (Host.Time < end)
+        {
+            if (Host.IsLoaded("GameOver"))
+            {
+                Host.Step(2);
+                return GameOverManager.WinnerName;
+            }
+            int seat = gm.MyPlayerID;
+            Player player = gm.players[seat];
+            PlayerUI ui = gm.PlayerUI[seat].GetComponent<PlayerUI>();
+            if (gm.status == GameManager.Status.MyTurn && ui.dButton.GetComponent<Button>().interactable && !ui.dAnimator.enabled)
+            {
+                gm.OnClickDice();
+                Host.Step();
+                while (ui.dAnimator.enabled && !Host.IsLoaded("GameOver")) Host.Step(1, 0.05f);
+                if (!Host.IsLoaded("GameOver")) say("seat " + seat + " rolls " + ui.dButton.GetComponent<Image>().sprite?.name.Substring(4));
+            }
+            else if (gm.status == GameManager.Status.WaitingMultiDice && !player.units.Any(u => u.moving))
+            {
+                UnitCS die = player.units.FirstOrDefault(u => u.rootMessage != null && u.rootMessage.gameObject.activeSelf);
+                UnitCS token = player.units.FirstOrDefault(u => u.GetComponent<HighlightableObject>().flashing);
+                if (die != null) Host.Tap(die.CNum1.gameObject);
+                else if (token != null) Host.Tap(token.gameObject);
+            }
+            Host.Step(1, 0.05f);
+            for (int p = 0; p < seats; p++)
+            {
+                if (gm.players[p].currentPosOfUnit == null) continue;
+                for (int u = 0; u < 4; u++)
+                {
+                    int now = gm.players[p].currentPosOfUnit[u];
+                    if (now == last[p][u]) continue;
+                    say(now == -1 ? "seat " + p + " token " + u + " is captured and goes home"
+                        : "seat " + p + " token " + u + " moves " + last[p][u] + " -> " + now + (now >= 57 ? " (home)" : ""));
+                    last[p][u] = now;
+                }
+            }
+        }
+        return null;
     }
 }

@@ -1,6 +1,7 @@
 // The host's part of the engine: each scene's objects, components and inspector values, as the
 // engine would load them from the scene files, built in code and registered by scene name.
 using System;
+using System.Linq;
 using EngineHost;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,6 +14,9 @@ public static class Scenes
     {
         Host.RegisterScene("MainMenu", MainMenu);
         Host.RegisterScene("SelectMode", SelectMode);
+        Host.RegisterScene("betting", Betting);
+        Host.RegisterScene("offline", () => Board(false));
+        Host.RegisterScene("GameOver", GameOver);
     }
 
     public static GameObject Obj(string name, GameObject parent = null, bool active = true)
@@ -103,5 +107,168 @@ public static class Scenes
         Add<UIButtonCS>(Button("Profile", canvas), b => b.sceneName = "Profile");
         Add<UIButtonCS>(Button("Coins", canvas), b => b.sceneName = "PurchaseCoins");
         Add<UIButtonCS>(Button("DiceStore", canvas));
+    }
+
+    public static readonly int[] BetAmounts = { 500, 5000, 25000, 500000, 3000000 };
+
+    /// <summary>The betting overlay: the online panel (BettingCS) and the offline one (BettingOfflineCS).</summary>
+    public static void Betting()
+    {
+        GameObject canvas = Obj("BettingCanvas");
+        GameObject online = Obj("Betting", canvas);
+        Add<BettingCS>(online, b =>
+        {
+            b.pvpPanel = Obj("PvPPanel", online);
+            b.fourPanel = Obj("FourPanel", online);
+            b.betAmount = Labelled<Text>("BetAmount", online);
+            b.aBetAmounts = BetAmounts;
+            b.BetButtons = BetButtons(online);
+        });
+
+        GameObject offline = Obj("BettingOffline", canvas);
+        Add<BettingOfflineCS>(offline, b =>
+        {
+            b.betAmount = Labelled<Text>("BetAmount", offline);
+            b.aBetAmounts = BetAmounts;
+            b.SpCheck = Art("check");
+            b.SpNonCheck = Art("nocheck");
+            b.PlayerIcons = Arts("seaticon", 4);
+            b.PlayerCheckBoxs = new Image[5];
+            for (int n = 2; n <= 4; n++) b.PlayerCheckBoxs[n] = Labelled<Image>("Players" + n, offline);
+            b.PlayerList = new GameObject[4];
+            b.PlayerCheckIcons = new Image[4];
+            for (int i = 0; i < 4; i++)
+            {
+                GameObject row = Obj("PlayerRow" + (i + 1), offline);
+                b.PlayerList[i] = row;
+                b.PlayerCheckIcons[i] = Labelled<Image>("SeatIcon", row);
+                Text label = Labelled<Text>("Name", row);
+                GameObject field = Obj("NameInput", row);
+                Add<InputField>(field);
+                Add<InputPlayer>(field, p => { p.PlayerName = label; p.OfflinePlayerID = i; });
+            }
+            b.BetButtons = BetButtons(offline);
+        });
+    }
+
+    static Button[] BetButtons(GameObject parent)
+    {
+        return new[] { "Classic", "Master", "Quick" }.Select(n => Button(n, parent).GetComponent<Button>()).ToArray();
+    }
+
+    static readonly int[] SeatOffsets = { 0, 39, 26, 13 };
+
+    static Vector3 Ring(int square, float radius = 7f)
+    {
+        double a = square * 2 * Math.PI / 52;
+        return new Vector3((float)(radius * Math.Cos(a)), (float)(radius * Math.Sin(a)));
+    }
+
+    /// <summary>
+    /// The board: four routes of 58 squares (the 52 loop squares from the seat's start, then its
+    /// six-square home lane, the last with four slots), four seats of four tokens and their dice
+    /// messages, four player panels with their dice buttons, and the GameManager.
+    /// </summary>
+    public static GameObject Board(bool online)
+    {
+        GameObject board = Obj("Board");
+        RouteCS[] routes = new RouteCS[4];
+        for (int p = 0; p < 4; p++)
+        {
+            GameObject route = Obj("Route" + p, board);
+            for (int i = 0; i < 52; i++) Obj("Square" + i, route).transform.position = Ring((i + SeatOffsets[p]) % 52);
+            for (int j = 0; j < 6; j++)
+            {
+                GameObject square = Obj("Square" + (52 + j), route);
+                square.transform.position = Ring((50 + SeatOffsets[p]) % 52, 6f - j);
+                if (j == 5)
+                    for (int k = 0; k < 4; k++) Obj("Slot" + k, square).transform.position = square.transform.position + new Vector3(0.1f * k, 0.1f);
+            }
+            routes[p] = Add<RouteCS>(route);
+        }
+
+        Sprite[] diceSprites = Arts("dice", 6);
+        GameObject canvas = Obj("GameCanvas");
+        GameObject[] panels = new GameObject[4];
+        Player[] players = new Player[4];
+        for (int p = 0; p < 4; p++)
+        {
+            GameObject panel = Obj("PlayerUI" + p, canvas);
+            Add<Image>(panel);
+            GameObject diceButton = Button("DiceButton" + p, panel);
+            Animator animator = Add<Animator>(diceButton);
+            GameObject hand = Obj("Hand", diceButton);
+            Add<HandAnim>(hand);
+            Add<ButtonCS>(diceButton, b => { b.ActiveUser = p; b.hand = hand; });
+            GameObject emodi = Obj("Emodi", panel);
+            GameObject bubble = Obj("Bubble", emodi);
+            Labelled<Text>("Text", bubble);
+            PlayerUI ui = Add<PlayerUI>(panel, u =>
+            {
+                u.ProfileName = Labelled<Text>("Name", panel);
+                u.ProfileImage = Labelled<Image>("Photo", panel);
+                u.unitImage = new[] { 0, 1, 2 }.Select(k => Labelled<Image>("Rolled" + k, panel)).ToArray();
+                u.EmodiImage = Add<Image>(emodi);
+                u.EmodiTextures = Arts("emoji", 6);
+                u.dButton = diceButton;
+                u.dAnimator = animator;
+                u.NumberSp = diceSprites;
+            });
+            panels[p] = panel;
+
+            GameObject seat = Obj("Seat" + p, board);
+            players[p] = Add<Player>(seat, pl =>
+            {
+                pl.PlayerID = p;
+                pl._playerUI = ui;
+                pl.units = new UnitCS[4];
+                for (int uid = 0; uid < 4; uid++)
+                {
+                    GameObject token = Obj("Token" + p + "_" + uid, seat);
+                    token.transform.position = Ring(SeatOffsets[p], 9f) + new Vector3(0.5f * (uid % 2), 0.5f * (uid / 2));
+                    token.transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
+                    GameObject message = Obj("Message", token);
+                    for (int n = 1; n <= 3; n++)
+                    {
+                        GameObject num = Obj("Num" + n, message);
+                        Add<SpriteRenderer>(num);
+                        int owner = uid;
+                        Add<ChooseNumber>(num, c => c.parentUid = owner);
+                    }
+                    Add<MeshRenderer>(token);
+                    Add<HighlightableObject>(token);
+                    int id = uid;
+                    pl.units[uid] = Add<UnitCS>(token, u =>
+                    {
+                        u.uID = id;
+                        u.matToken = new Texture { name = "joint" };
+                        u.matNoToken = new Texture { name = "token" };
+                    });
+                }
+            });
+        }
+
+        GameObject manager = Obj("GameManager");
+        Add<GameManager>(manager, g =>
+        {
+            g.PlayerUI = panels;
+            g.players = players;
+            g.routes = routes;
+            g.MyPlayerID = 0;
+            g.DiceSprites = diceSprites;
+        });
+        return manager;
+    }
+
+    /// <summary>The game-over screen: the winner and the coins.</summary>
+    public static void GameOver()
+    {
+        GameObject canvas = Obj("GameOverCanvas");
+        Add<GameOverManager>(canvas, g =>
+        {
+            g.winner = Add<UILabel>(Obj("Winner", canvas));
+            g.Coins = Add<UILabel>(Obj("Coins", canvas));
+        });
+        Button("Home", canvas);
     }
 }

@@ -14,4 +14,9 @@ public class ChooseNumber : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 	}
+
+	// A tap on a die shown above a token moves that token by this number.
+	void OnMouseDown () {
+		GameManager.Instance.TouchedMultiDice(parentUid, number);
+	}
 }

@@ -47,8 +47,8 @@ public class GameManager : MonoBehaviour
 
         // There is one bucket per board slot: 52 shared track slots plus 24 home-lane slots, six
         // for each of four players. The indices come from GetGlobalPos, so the size must match its
-        // largest result.
-        GUnitsInfo = new ArrayList[76];     //52+24
+        // largest result, 76 (player 3 at local 57: 52 + 6 + 18).
+        GUnitsInfo = new ArrayList[77];     //52+24, from index 53
         for (int i = 0; i < GUnitsInfo.Length; i++)
         {
             GUnitsInfo[i] = new ArrayList();
@@ -631,30 +631,34 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void GameOver()
+    /// <summary>
+    /// pid is the winner's seat: the owner of the token that finished, or the player left in the
+    /// room. The turn may have passed on by the time the screen shows.
+    /// </summary>
+    public void GameOver(int pid)
     {
-        StartCoroutine("ShowGameOver", 1.0f);
+        StartCoroutine(ShowGameOver(1.0f, pid));
     }
 
-    IEnumerator ShowGameOver(float dt)
+    IEnumerator ShowGameOver(float dt, int pid)
     {
         yield return new WaitForSeconds(dt);
         
         if (GameInfo.gGameMode == GameInfo.GameMode.Offline)
         {
-            if (MyPlayerID == 0)
+            if (pid == 0)
             {
                 GameOverManager.WinnerName = "Player1";
             }
             else
             {
-                GameOverManager.WinnerName = "Player"+(MyPlayerID+1);
+                GameOverManager.WinnerName = "Player"+(pid+1);
             }
             Application.LoadLevel("GameOver");
         }
         else
         {
-            PUNRaceManager.instance.SendGameOver(GameInfo.MyPlayerID);
+            PUNRaceManager.instance.SendGameOver(System.Array.IndexOf(PUNRaceManager.instance.PosPlayer, pid));
         }
     }
 

@@ -266,7 +266,7 @@ public class PUNRaceManager :  Photon.PunBehaviour
 
         if (PhotonNetwork.room.playerCount == 1)
         {
-            GameManager.Instance.GameOver();
+            GameManager.Instance.GameOver(PosPlayer[GameInfo.MyPlayerID]);
         }
 
     }

@@ -51,7 +51,9 @@ public class Player : MonoBehaviour {
     {
         if(units[uid].bEnteringHome)
         {
-            currentPosOfUnit[uid]++;
+            // Square 51 is skipped on the move that enters the home lane, and only on that one.
+            if(currentPosOfUnit[uid] < 52)
+                currentPosOfUnit[uid]++;
             currentPosOfUnit[uid] += steps;
             return;
         }

@@ -213,10 +213,10 @@ public class UnitCS : MonoBehaviour {
                 {
                     if (GameInfo.gBetMode == GameInfo.BetMode.QuickMode)
                     {
-                        GameManager.Instance.GameOver();
+                        GameManager.Instance.GameOver(GetPlayerIDofUnit());
                     }
                     else if (finishedUnits == 3)
-                        GameManager.Instance.GameOver();
+                        GameManager.Instance.GameOver(GetPlayerIDofUnit());
                         
                 }
             }
@@ -255,6 +255,19 @@ public class UnitCS : MonoBehaviour {
         }
 	}
 	
+	/// <summary>
+	/// A tap picks this token, but only one of the current player's own while GameManager waits
+	/// for a pick.
+	/// </summary>
+	void OnMouseDown()
+	{
+		if (GameManager.Instance.status != GameManager.Status.WaitingMultiDice)
+			return;
+		if (GetPlayerIDofUnit() != GameManager.Instance.MyPlayerID)
+			return;
+		GameManager.Instance.SelectedUnit(uID);
+	}
+
 	// Update is called once per frame
 	void Update () {
 		// Switches the texture every frame to show whether the token is part of a joint.

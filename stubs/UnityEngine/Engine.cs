@@ -160,14 +160,18 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Running()
         {
-            return objects.Where(o => !o.destroyed && o.activeInHierarchy).SelectMany(Behaviours)
-                .Where(b => b.enabled && b.awoken).ToList();
+            List<MonoBehaviour> running = new List<MonoBehaviour>();
+            foreach (GameObject o in objects)
+                if (!o.destroyed && o.activeInHierarchy)
+                    foreach (Component c in o.components)
+                        if (c is MonoBehaviour b && b.enabled && b.awoken) running.Add(b);
+            return running;
         }
 
-        static void Each(string message, bool startedOnly = true)
+        static void Each(List<MonoBehaviour> running, string message)
         {
-            foreach (MonoBehaviour mb in Running())
-                if (!mb.destroyed && mb.isActiveAndEnabled && (mb.started || !startedOnly)) Send(mb, message);
+            foreach (MonoBehaviour mb in running)
+                if (!mb.destroyed && mb.started && mb.isActiveAndEnabled) Send(mb, message);
         }
 
         internal static void Step(float dt)
@@ -176,15 +180,16 @@ namespace UnityEngine
             deltaTime = dt;
             time += dt;
             BeforeFrame?.Invoke();
-            foreach (MonoBehaviour mb in Running())
+            List<MonoBehaviour> running = Running();
+            foreach (MonoBehaviour mb in running)
                 if (!mb.started && !mb.destroyed && mb.isActiveAndEnabled) { mb.started = true; Send(mb, "Start"); }
-            Each("FixedUpdate");
+            Each(running, "FixedUpdate");
             ResumeCoroutines(true);
-            Each("Update");
+            Each(running, "Update");
             ResumeCoroutines(false);
-            Each("LateUpdate");
+            Each(running, "LateUpdate");
             GUI.BeginFrame();
-            Each("OnGUI");
+            Each(running, "OnGUI");
             GUI.EndFrame();
             foreach (var d in toDestroy.ToList())
                 if (d.at <= time + 1e-5f) { toDestroy.Remove(d); DestroyNow(d.obj); }

@@ -57,6 +57,9 @@ namespace EngineHost
         public static void ClickGuiButton(string label) { GUI.clicked = label; }
         public static IReadOnlyList<string> GuiDrawn { get { return GUI.drawn; } }
 
+        /// <summary>Whether Debug.Log and LogWarning reach the console (errors and exceptions always do).</summary>
+        public static bool GameLog { get { return !Debug.quiet; } set { Debug.quiet = !value; } }
+
         public static bool QuitRequested { get { return Application.quit; } }
         public static IReadOnlyList<string> OpenedUrls { get { return Application.openedUrls; } }
         public static IReadOnlyList<Exception> Errors { get { return Engine.errors; } }

@@ -73,8 +73,9 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+        internal static bool quiet;
+        public static void Log(object message) { if (!quiet) Console.WriteLine(message); }
+        public static void LogWarning(object message) { if (!quiet) Console.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
