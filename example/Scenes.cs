@@ -17,6 +17,14 @@ public static class Scenes
         Host.RegisterScene("betting", Betting);
         Host.RegisterScene("offline", () => Board(false));
         Host.RegisterScene("GameOver", GameOver);
+        Host.RegisterScene("Settings", Settings);
+        Host.RegisterScene("Profile", Profile);
+        Host.RegisterScene("PurchaseCoins", () => Purchase("PurchaseCoins"));
+        Host.RegisterScene("PurchaseDiamonds", () => Purchase("PurchaseDiamonds"));
+        Host.RegisterScene("AddingCoin", () => Purchase("AddingCoin"));
+        Host.RegisterScene("DiceStore", DiceStore);
+        Host.RegisterScene("Prize", () => Add<UIButtonCS>(Button("Back", Obj("PrizeCanvas")), b => b.sceneName = "Prize"));
+        Host.RegisterScene("Helping", Helping);
     }
 
     public static GameObject Obj(string name, GameObject parent = null, bool active = true)
@@ -270,5 +278,96 @@ public static class Scenes
             g.Coins = Add<UILabel>(Obj("Coins", canvas));
         });
         Button("Home", canvas);
+    }
+
+    static void Back(string overlay, GameObject parent)
+    {
+        Add<UIButtonCS>(Button("Back", parent), b => b.sceneName = overlay);
+    }
+
+    /// <summary>The settings overlay: a switch for each of sound, music, notification and vibration.</summary>
+    public static void Settings()
+    {
+        GameObject canvas = Obj("SettingsCanvas");
+        Add<SettingCS>(canvas);
+        foreach (ToggleButtonCS.ButtonType type in Enum.GetValues(typeof(ToggleButtonCS.ButtonType)))
+        {
+            GameObject toggle = Button(type.ToString(), canvas);
+            Add<ToggleButtonCS>(toggle, t =>
+            {
+                t.buttonType = type;
+                t.TextureOn = Art(type + "On");
+                t.TextureOff = Art(type + "Off");
+            });
+        }
+        Back("Settings", canvas);
+    }
+
+    /// <summary>The profile overlay: the player's name, money and record.</summary>
+    public static void Profile()
+    {
+        GameObject canvas = Obj("ProfileCanvas");
+        Add<ProfileManager>(canvas, p =>
+        {
+            p.ProfilePicture = Labelled<Image>("Picture", canvas);
+            p.ProfileName = Labelled<Text>("Name", canvas);
+            p.TCoin = Labelled<Text>("Coins", canvas);
+            p.TDiamond = Labelled<Text>("Diamonds", canvas);
+            p.FBButton = Button("FBLogin", canvas);
+            p.TLevel = Labelled<Text>("Level", canvas);
+            p.TTotalEarning = Labelled<Text>("TotalEarning", canvas);
+            p.TCurrentGold = Labelled<Text>("CurrentGold", canvas);
+            p.TGamesWon = Labelled<Text>("GamesWon", canvas);
+            p.TWinrate = Labelled<Text>("Winrate", canvas);
+            p.TWins1vs1 = Labelled<Text>("Wins1vs1", canvas);
+            p.TWins4 = Labelled<Text>("Wins4", canvas);
+        });
+        Back("Profile", canvas);
+    }
+
+    /// <summary>A shop overlay: its product buttons in a scrolling list.</summary>
+    public static void Purchase(string overlay)
+    {
+        GameObject canvas = Obj(overlay + "Canvas");
+        Add<PurchaseManager>(canvas);
+        GameObject list = Obj("ProductList", canvas);
+        Add<UnityEngine.UI.ScrollRect>(list);
+        for (int id = 0; id < 12; id++)
+            Add<ExitGames.UtilityScripts.ButtonInsideScrollList>(Button("Product" + id, list));
+        Back(overlay, canvas);
+    }
+
+    /// <summary>The dice store: one roll a day fills the next of three prize slots.</summary>
+    public static void DiceStore()
+    {
+        GameObject canvas = Obj("DiceStoreCanvas");
+        GameObject roller = Button("DiceRoll", canvas);
+        Add<Animator>(roller);
+        Add<DiceStoreManager>(canvas, d =>
+        {
+            d.DiceImages = new[] { 0, 1, 2 }.Select(i => Labelled<Image>("Slot" + i, canvas)).ToArray();
+            d.DiceSprites = new[] { Art("blank") }.Concat(Arts("face", 6)).ToArray();
+            d.DiceRollButton = roller;
+        });
+        Button("Prize", canvas);
+        Back("DiceStore", canvas);
+    }
+
+    /// <summary>The rules overlay: Classic, Quick and Master panels, each an image with a title and two texts.</summary>
+    public static void Helping()
+    {
+        GameObject canvas = Obj("HelpCanvas");
+        Add<HelpManager>(canvas, h => h.Modes = new[] { "Classic", "Quick", "Master" }.Select(mode =>
+        {
+            GameObject panel = Obj(mode, canvas);
+            Add<Image>(panel);
+            Labelled<Image>("Title", panel);
+            Labelled<Text>("Rules", panel);
+            Labelled<Text>("Example", panel);
+            return panel;
+        }).ToArray());
+        GameObject back = Button("Back", canvas);
+        Add<UIButtonCS>(back, b => b.sceneName = "Helping");
+        Add<ExitGames.UtilityScripts.TextButtonTransition>(Obj("Label", back));
     }
 }

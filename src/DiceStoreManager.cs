@@ -80,6 +80,7 @@ public class DiceStoreManager : MonoBehaviour
 
         // Held at 2, so every roll after the third overwrites slot 2.
         DiceStoreStep = Mathf.Clamp(DiceStoreStep + 1, 0, 2);
+        PlayerPrefs.SetInt("DiceStoreStep", DiceStoreStep);
         AudioController.SharedInstance().PlayMatchSound();
     }
 

@@ -98,6 +98,8 @@ public class OfflineTests : EngineTest
         Host.Step();
         Assert.Equal(new[] { true, true, true, false }, betting.PlayerList.Select(r => r.activeSelf));
         Assert.Equal(new[] { "Ann", "Player2", "Player3" }, GameInfo.PlayerOfflineNames.Take(3));
+        Assert.Equal(new[] { "nocheck", "check", "nocheck" }, betting.PlayerCheckBoxs.Skip(2).Select(i => i.sprite.name));
+        Assert.Equal(new[] { "seaticon1", "seaticon2", "seaticon3" }, betting.PlayerCheckIcons.Take(3).Select(i => i.sprite.name));
 
         betting.OnClickQuick();
         betting.OnClickPlayButton();
