@@ -25,6 +25,9 @@ public static class Scenes
         Host.RegisterScene("DiceStore", DiceStore);
         Host.RegisterScene("Prize", () => Add<UIButtonCS>(Button("Back", Obj("PrizeCanvas")), b => b.sceneName = "Prize"));
         Host.RegisterScene("Helping", Helping);
+        Host.RegisterScene("Loading", Loading);
+        Host.RegisterScene("game1on1", () => Match(false));
+        Host.RegisterScene("game4players", () => Match(true));
     }
 
     public static GameObject Obj(string name, GameObject parent = null, bool active = true)
@@ -369,5 +372,47 @@ public static class Scenes
         GameObject back = Button("Back", canvas);
         Add<UIButtonCS>(back, b => b.sceneName = "Helping");
         Add<ExitGames.UtilityScripts.TextButtonTransition>(Obj("Label", back));
+    }
+
+    /// <summary>The matchmaking screen: its state label, the connection status and Back.</summary>
+    public static void Loading()
+    {
+        GameObject canvas = Obj("LoadingCanvas");
+        Add<Loading>(canvas, l => l.State = Add<UILabel>(Obj("State", canvas)));
+        Add<ShowStatusWhenConnecting>(Obj("Status", canvas), s =>
+        {
+            s.Skin = new GUISkin();
+            s.Skin.customStyles = new[] { new GUIStyle { name = "Alphabetical" } };
+        });
+        Button("Back", canvas);
+    }
+
+    /// <summary>An online match: the board (1-on-1 uses seats 0 and 2), the race manager, emoji, popups and the server time.</summary>
+    public static void Match(bool fourPlayers)
+    {
+        GameManager manager = Board(true).GetComponent<GameManager>();
+        if (!fourPlayers)
+            foreach (int seat in new[] { 1, 3 })
+            {
+                manager.players[seat].gameObject.SetActive(false);
+                manager.PlayerUI[seat].SetActive(false);
+            }
+        GameObject race = Obj("PUNRaceManager");
+        Add<PhotonView>(race, v => v.viewID = 2);
+        Add<PUNRaceManager>(race);
+
+        GameObject emodi = Obj("EmodiManager");
+        GameObject panel = Obj("EmodiPanel", emodi);
+        for (int i = 0; i < 8; i++) Labelled<Text>("Text", Obj("Emodi" + i, panel)).text = i < 6 ? "" : "Good game " + i;
+        Add<EmodiManager>(emodi);
+
+        GameObject popups = Obj("Popups");
+        Add<PopupManager>(popups, p =>
+        {
+            p.Menu = Obj("Menu", popups);
+            p.PopInfo1v1 = Obj("PopInfo1v1", popups);
+            p.PopInfo4 = Obj("PopInfo4", popups);
+        });
+        Add<ServerTime>(Obj("ServerTime"));
     }
 }

@@ -102,11 +102,10 @@ public class GameManager : MonoBehaviour
             StartMyTurn();
         }
 
-        // Online games hand the bet to UpdateCoins at start; GameOverManager passes twice the bet
-        // on a win.
+        // Online games take the stake at start; GameOverManager pays the pot to the winner.
         if (GameInfo.gGameMode != GameInfo.GameMode.Offline)
         {
-            GameInfo.UpdateCoins(GameInfo.gBetAmount);
+            GameInfo.UpdateCoins(-GameInfo.gBetAmount);
         }
     }
 

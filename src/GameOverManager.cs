@@ -11,14 +11,14 @@ public class GameOverManager : MonoBehaviour {
     {
 
         AudioController.SharedInstance().PlayPingSound();
-        // Only the local winner is paid and credited with the win. Outside four-player mode the
-        // payout call runs twice.
+        // Only the local winner is paid and credited with the win: the pot of two stakes, or of
+        // four in four-player mode.
         if (GameOverManager.WinnerName == GameInfo.GetPlayerName())
         {
             if (GameInfo.gGameMode != GameInfo.GameMode.Offline)
             {
                 GameInfo.UpdateCoins(GameInfo.gBetAmount * 2);
-                if (GameInfo.gGameMode != GameInfo.GameMode.Player4Mode)
+                if (GameInfo.gGameMode == GameInfo.GameMode.Player4Mode)
                 {
                     GameInfo.UpdateCoins(GameInfo.gBetAmount * 2);
                 }

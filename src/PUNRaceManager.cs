@@ -96,9 +96,10 @@ public class PUNRaceManager :  Photon.PunBehaviour
             if (PhotonNetwork.isMasterClient)
                 Debug.Log("creator: " + GameInfo.roomCreatorPlayerId);
 
+            // Each player sits as far round the board from the local one as it is in turn order.
             for (int i = 0; i < 4; i++)
             {
-                PosPlayer[i] = (GameInfo.MyPlayerID + i) % PosPlayer.Length;
+                PosPlayer[i] = (i - GameInfo.MyPlayerID + PosPlayer.Length) % PosPlayer.Length;
             }
         }
 

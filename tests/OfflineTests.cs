@@ -42,18 +42,6 @@ public class OfflineTests : EngineTest
         Host.RunSeconds(3);
     }
 
-    static void Place(int seat, int uid, int pos)
-    {
-        Player p = Gm.players[seat];
-        UnitCS unit = p.units[uid];
-        p.currentPosOfUnit[uid] = pos;
-        unit.transform.position = p.route.positions[pos].position;
-        unit.bInited = false;
-        unit.bEnteringHome = pos >= 52;
-        unit.IsPositionedStar(pos);
-        Gm.UpdateUnitFromArray(unit.gameObject, false);
-    }
-
     static int Pos(int seat, int uid) { return Gm.players[seat].currentPosOfUnit[uid]; }
 
     [Fact]

@@ -223,7 +223,7 @@ public static class PhotonNetwork
 
     public static bool JoinRoom(string roomName)
     {
-        if (!isConnected || inRoom) return false;
+        if (!isConnected || inRoom || state == ClientState.Joining) return false;
         state = ClientState.Joining;
         LoopbackServer.Later(() =>
         {
@@ -244,7 +244,7 @@ public static class PhotonNetwork
 
     public static bool CreateRoom(string roomName, RoomOptions options, TypedLobby typedLobby)
     {
-        if (!isConnected || inRoom) return false;
+        if (!isConnected || inRoom || state == ClientState.Joining) return false;
         state = ClientState.Joining;
         LoopbackServer.Later(() =>
         {
