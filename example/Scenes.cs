@@ -67,7 +67,10 @@ public static class Scenes
         return Add<T>(Obj(name, parent));
     }
 
-    /// <summary>The first scene: the services that live from the start and the main menu.</summary>
+    /// <summary>
+    /// The first scene: the services that live from the start and the main menu. The billing
+    /// helper (OpenIABTest) is not kept across scenes, so it lives in the shop overlays.
+    /// </summary>
     public static void MainMenu()
     {
         Add<GameInfo>(Obj("GameInfo"));
@@ -87,7 +90,6 @@ public static class Scenes
         Add<AdsSettings>(ads);
         Add<MyChartboost>(ads);
         Add<UnityAds>(Obj("UnityAds"));
-        Add<OpenIABTest>(Obj("OpenIABTest"));
         GameObject pun = Obj("PUNMenu");
         Add<PhotonView>(pun, v => v.viewID = 1);
         Add<PUNMenu>(pun);
@@ -328,11 +330,12 @@ public static class Scenes
         Back("Profile", canvas);
     }
 
-    /// <summary>A shop overlay: its product buttons in a scrolling list.</summary>
+    /// <summary>A shop overlay: the billing helper and its product buttons in a scrolling list.</summary>
     public static void Purchase(string overlay)
     {
         GameObject canvas = Obj(overlay + "Canvas");
         Add<PurchaseManager>(canvas);
+        Add<OpenIABTest>(Obj("OpenIABTest", canvas));
         GameObject list = Obj("ProductList", canvas);
         Add<UnityEngine.UI.ScrollRect>(list);
         for (int id = 0; id < 12; id++)

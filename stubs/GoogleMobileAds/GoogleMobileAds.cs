@@ -10,7 +10,7 @@ namespace GoogleMobileAds.Api
     {
         public static bool fill = true;
         public static int interstitialsShown, videosShown;
-        internal static void Reset() { fill = true; interstitialsShown = videosShown = 0; RewardBasedVideoAd.instance = null; }
+        internal static void Reset() { fill = true; interstitialsShown = videosShown = 0; }
     }
 
     public enum Gender { Unknown, Male, Female }
@@ -60,9 +60,9 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd
     {
-        internal static RewardBasedVideoAd instance;
+        /// <summary>One for the app's lifetime, as the SDK's: its reward handlers stay set.</summary>
+        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
         bool loaded;
-        public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
         public event EventHandler<Reward> OnAdRewarded;
         public void LoadAd(AdRequest request, string adUnitId) { loaded = AdMob.fill; }
         public bool IsLoaded() { return loaded; }
