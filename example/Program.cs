@@ -30,6 +30,25 @@ public static class Program
         string winner = PlayOffline(Say);
         Host.GameLog = true;
         Say(winner == null ? "no winner within the time allowed" : "game over: " + winner + ", scene " + Host.ActiveScene);
+
+        using (BackendServer backend = new BackendServer())
+        {
+            WebManager.HostUrl = backend.ApiUrl;
+            WebManager.rootDir = backend.UploadsUrl;
+            WebManager web = WebManager.SharedInstance();
+            web.SendSignUpData("ann", "secret", "ann@example.com", () => Say("signed up as ann"));
+            web.SendSignUpData("ann", "other", "ann2@example.com", () => Say("signed up as ann a second time"));
+            web.SendLoginData("ann", "wrong", () => Say("logged in with a wrong password"));
+            web.SendLoginData("ann", "secret", () => Say("logged in as " + GameInfo.PlayerName));
+            web.SendGetLobbyData();
+            web.SendGetPromoData();
+            web.SendSlotData();
+            Host.RunSeconds(3.1f);
+            Texture2D lobby = (Texture2D)web.lobbyTexture.mainTexture;
+            Say("backend users: " + string.Join(", ", backend.Users.Keys) + "; lobby image " + lobby.width + "x" + lobby.height
+                + ", fade " + (web.FadeTexture[0].mainTexture != null) + ", falling " + (web.FallingTexture[0].mainTexture != null)
+                + ", promo " + (web.promoTexture.mainTexture != null) + ", reel " + (web.ReelMaterial.mainTexture != null));
+        }
     }
 
     /// <summary>

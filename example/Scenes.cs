@@ -94,6 +94,15 @@ public static class Scenes
         Add<PhotonView>(pun, v => v.viewID = 1);
         Add<PUNMenu>(pun);
         Add<SupportLogger>(Obj("SupportLogger"));
+        GameObject web = Obj("WebManager");
+        Add<WebManager>(web, w =>
+        {
+            w.lobbyTexture = Add<UITexture>(Obj("LobbyTexture", web));
+            w.promoTexture = Add<UITexture>(Obj("PromoTexture", web));
+            w.FadeTexture = new[] { 0, 1 }.Select(i => Add<UITexture>(Obj("Fade" + i, web))).ToArray();
+            w.FallingTexture = new[] { 0, 1 }.Select(i => Add<UITexture>(Obj("Falling" + i, web))).ToArray();
+            w.ReelMaterial = new Material { name = "Reel" };
+        });
         Add<QuitOnEscapeOrBack>(Obj("QuitOnEscapeOrBack"));
 
         GameObject canvas = Obj("Canvas");

@@ -65,7 +65,7 @@ public class WebManager : MonoBehaviour
     public UITexture[] FadeTexture;
     public UITexture[] FallingTexture;
 
-    String rootDir = "http://game-backend.example/admin/uploads/";
+    public static String rootDir = "http://game-backend.example/admin/uploads/";
 
     void Awake()
     {
