@@ -198,6 +198,7 @@ public class OfflineTests : EngineTest
         Assert.Equal(34, Pos(2, 1));
         Assert.Equal(8, Pos(0, 1));
         Assert.Equal(2, Gm.MyPlayerID);
+        Assert.All(new[] { Gm.players[0].units[1], Gm.players[2].units[1] }, u => Assert.Equal(0.3f, u.transform.localScale.x, 3));
     }
 
     [Fact]
@@ -208,6 +209,7 @@ public class OfflineTests : EngineTest
         Roll(5);
         Assert.Equal(54, Pos(0, 0));
 
+        Fresh();
         StartOffline(2, GameInfo.BetMode.QuickMode);
         Place(0, 0, 48);
         Roll(5);

@@ -39,15 +39,17 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void AdNetworksStartOnceAndStayAcrossScenes()
+    public void AdNetworksAndTheSupportLoggerStartOnceAndStayAcrossScenes()
     {
         StartGame();
         AdsSettings first = Host.FindObject<AdsSettings>();
+        SupportLogging logger = Host.Find("PunSupportLogger").GetComponent<SupportLogging>();
         Assert.NotNull(MyAdmobScript.interstitial);
         Host.Find("Profile").GetComponent<UIButtonCS>().sceneName = Scenes.First;
         Host.Find("Profile").GetComponent<UIButtonCS>().OnClickThisButton();
         Host.Step();
         Assert.Same(first, Host.FindObject<AdsSettings>());
+        Assert.Same(logger, Host.Find("PunSupportLogger").GetComponent<SupportLogging>());
         Assert.Single(Host.LoadedScenes);
         Assert.True(first);
     }
