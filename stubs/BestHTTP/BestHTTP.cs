@@ -41,7 +41,6 @@ namespace BestHTTP
         public int StatusCode { get; }
         public byte[] Data { get; }
         public HTTPResponse(int statusCode, byte[] data) { StatusCode = statusCode; Data = data; }
-        public bool IsSuccess { get { return StatusCode >= 200 && StatusCode < 300; } }
         public string DataAsText { get { return System.Text.Encoding.UTF8.GetString(Data); } }
 
         /// <summary>A texture of the PNG's size (its pixels are not needed: the art is blank).</summary>

@@ -10,5 +10,4 @@ public class HighlightableObject : MonoBehaviour
     public void FlashingOn(float frequency) { flashing = true; flashingFrequency = frequency; }
     public void FlashingOff() { flashing = false; }
     public void On(Color c) { on = true; color = c; }
-    public void Off() { on = false; }
 }

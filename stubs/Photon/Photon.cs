@@ -77,7 +77,6 @@ public class PhotonPlayer
     public string name = "";
     public ExitGames.Client.Photon.Hashtable customProperties = new ExitGames.Client.Photon.Hashtable();
     public PhotonPlayer(bool isLocal, int id, string name) { this.isLocal = isLocal; ID = id; this.name = name; }
-    public string NickName { get { return name; } set { name = value; } }
     public bool isMasterClient { get { return LoopbackServer.RoomOf(this)?.Master == this; } }
 
     /// <summary>Merges the properties on the server; every client in the room hears of it next frame.</summary>

@@ -57,7 +57,7 @@ namespace EngineHost
         public static void ClickGuiButton(string label) { GUI.clicked = label; }
         public static IReadOnlyList<string> GuiDrawn { get { return GUI.drawn; } }
 
-        /// <summary>Whether Debug.Log and LogWarning reach the console (errors and exceptions always do).</summary>
+        /// <summary>Whether Debug.Log reaches the console (errors and exceptions always do).</summary>
         public static bool GameLog { get { return !Debug.quiet; } set { Debug.quiet = !value; } }
 
         public static bool QuitRequested { get { return Application.quit; } }

@@ -184,7 +184,6 @@ namespace UnityEngine
                 : new[] { Convert.ChangeType(value, m.GetParameters()[0].ParameterType) };
             return StartCoroutine((IEnumerator)m.Invoke(this, args));
         }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
@@ -213,6 +212,4 @@ namespace UnityEngine
     }
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public bool IsValid() { return name != null; }
         public bool isLoaded { get { return name != null && Engine.loadedScenes.Contains(name); } }
         public static bool operator ==(Scene a, Scene b) { return a.name == b.name; }
         public static bool operator !=(Scene a, Scene b) { return a.name != b.name; }
@@ -16,7 +15,7 @@ namespace UnityEngine.SceneManagement
         public override int GetHashCode() { return (name ?? "").GetHashCode(); }
     }
 
-    public class AsyncOperation { public bool isDone { get { return true; } } }
+    public class AsyncOperation { }
 
     public static class SceneManager
     {
@@ -30,7 +29,6 @@ namespace UnityEngine.SceneManagement
         {
             return Engine.loadedScenes.Contains(name) ? new Scene { name = name } : new Scene();
         }
-        public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
         public static Scene[] GetAllScenes() { return Engine.loadedScenes.Select(n => new Scene { name = n }).ToArray(); }
         public static bool SetActiveScene(Scene scene)
         {
