@@ -131,7 +131,7 @@ public class Player : MonoBehaviour {
         performedSteps = stepNum;
         NeedRemoveSteps = rolledNum;
         performedUnit = uid;
-        MoveUnit(uid, stepNum, CanEnterHome(uid, stepNum));
+        MoveUnit(uid, stepNum, CanEnterHome(uid, rolledNum));
 
         if(units[uid].JointToken > 0)
         {
@@ -139,7 +139,7 @@ public class Player : MonoBehaviour {
             {
                 if(i!=uid && units[i].JointToken == units[uid].JointToken)
                 {
-                    MoveUnit(i, stepNum, CanEnterHome(uid,stepNum),true);
+                    MoveUnit(i, stepNum, CanEnterHome(uid,rolledNum),true);
                     Debug.Log("Joint Token moved: " + i + " & " + uid);
                     return;
                 }

@@ -208,14 +208,14 @@ public class UnitCS : MonoBehaviour {
                 Instantiate(effect, this.transform);
                 
                 // A joint slave follows a lead token, so the game-over check is left to the lead
-                // token.
+                // token, which counts the slave arriving with it.
                 if (!bJointSlave)
                 {
                     if (GameInfo.gBetMode == GameInfo.BetMode.QuickMode)
                     {
                         GameManager.Instance.GameOver(GetPlayerIDofUnit());
                     }
-                    else if (finishedUnits == 3)
+                    else if (finishedUnits == 3 || (JointToken > 0 && finishedUnits == 2))
                         GameManager.Instance.GameOver(GetPlayerIDofUnit());
                         
                 }

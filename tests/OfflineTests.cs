@@ -280,6 +280,28 @@ public class OfflineTests : EngineTest
         Assert.Equal(new[] { 14, 14 }, new[] { Pos(0, 0), Pos(0, 1) });
     }
 
+    [Fact]
+    public void AMasterJointPairEntersHomeTogetherAndEndsTheGame()
+    {
+        StartOffline(2, GameInfo.BetMode.MasterMode);
+        Gm.bCanGoHome[0] = true;
+        Place(0, 0, 57);
+        Place(0, 1, 57);
+        Place(0, 2, 56);
+        Place(0, 3, 54);
+        Move(0, 3, 2);
+        Assert.Equal(56, Gm.players[0].units[3].JointToken);
+
+        Turn(0);
+        Gm.FinishedRollDice(2);
+        Host.Tap(Gm.players[0].units[2].gameObject);
+        Host.RunSeconds(0.8f);
+        Assert.Equal(Gm.routes[0].positions[57].GetChild(2).position, Gm.players[0].units[2].transform.position);
+        Host.RunSeconds(1.5f);
+        Assert.Equal("GameOver", Host.ActiveScene);
+        Assert.Equal("Player1", GameOverManager.WinnerName);
+    }
+
     [Theory]
     [InlineData(2, new[] { 2, 0 })]
     [InlineData(3, new[] { 1, 2, 0 })]
