@@ -8,6 +8,8 @@ public abstract class EngineTest
 {
     protected EngineTest() { Fresh(); }
 
+    protected static GameManager Gm { get { return GameManager.Instance; } }
+
     /// <summary>A fresh engine, as on a new device.</summary>
     protected static void Fresh()
     {

@@ -7,8 +7,6 @@ using Xunit;
 
 public class OfflineTests : EngineTest
 {
-    static GameManager Gm { get { return GameManager.Instance; } }
-
     /// <summary>The offline scene as BettingOfflineCS's Play leaves it, for the given players and mode.</summary>
     static void StartOffline(int players, GameInfo.BetMode mode)
     {

@@ -7,8 +7,6 @@ using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 public class OnlineTests : EngineTest
 {
-    static GameManager Gm { get { return GameManager.Instance; } }
-
     static IEnumerable<LoopbackServer.Rpc> Sent(string method) { return LoopbackServer.Sent.Where(r => r.method == method); }
 
     static void Loading(GameInfo.GameMode mode)

@@ -45,7 +45,7 @@ public static class LoopbackServer
         Later(() =>
         {
             foreach (GameObject go in Engine.objects.Where(o => !o.destroyed && o.activeInHierarchy).ToList())
-                foreach (UnityEngine.MonoBehaviour mb in go.components.OfType<UnityEngine.MonoBehaviour>().ToList())
+                foreach (UnityEngine.MonoBehaviour mb in Engine.Behaviours(go))
                     if (!mb.destroyed) Engine.Send(mb, method, args ?? new object[0]);
         });
     }
@@ -61,7 +61,7 @@ public static class LoopbackServer
         {
             if (!view.isMine) continue;
             PhotonStream stream = new PhotonStream(true, null);
-            foreach (UnityEngine.MonoBehaviour mb in view.gameObject.components.OfType<UnityEngine.MonoBehaviour>().ToList())
+            foreach (UnityEngine.MonoBehaviour mb in Engine.Behaviours(view.gameObject))
                 Engine.Send(mb, "OnPhotonSerializeView", stream, new PhotonMessageInfo { sender = PhotonNetwork.player });
             if (stream.ToArray().Length > 0) serialized[view.viewID] = stream.ToArray();
         }
@@ -128,7 +128,7 @@ public static class LoopbackServer
         Later(() =>
         {
             foreach (PhotonView view in Views().Where(v => v.viewID == viewID))
-                foreach (UnityEngine.MonoBehaviour mb in view.gameObject.components.OfType<UnityEngine.MonoBehaviour>().ToList())
+                foreach (UnityEngine.MonoBehaviour mb in Engine.Behaviours(view.gameObject))
                     Engine.Send(mb, "OnPhotonSerializeView", new PhotonStream(false, values), new PhotonMessageInfo { sender = from });
         });
     }

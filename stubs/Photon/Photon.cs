@@ -152,7 +152,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 
     internal void Receive(string methodName, object[] parameters)
     {
-        foreach (UnityEngine.MonoBehaviour mb in gameObject.components.OfType<UnityEngine.MonoBehaviour>().ToList())
+        foreach (UnityEngine.MonoBehaviour mb in Engine.Behaviours(gameObject))
         {
             MethodInfo m = mb.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null && m.GetCustomAttribute<PunRPC>() != null && !mb.destroyed)

@@ -69,7 +69,8 @@ namespace UnityEngine
             Console.WriteLine("Exception: " + e);
         }
 
-        static IEnumerable<MonoBehaviour> Behaviours(GameObject go)
+        /// <summary>The object's live behaviours, as a list that later changes do not disturb.</summary>
+        internal static List<MonoBehaviour> Behaviours(GameObject go)
         {
             return go.components.OfType<MonoBehaviour>().Where(b => !b.destroyed).ToList();
         }

@@ -50,7 +50,7 @@ namespace EngineHost
         /// <summary>A click on the object's collider: the engine calls OnMouseDown on its behaviours.</summary>
         public static void Tap(GameObject go)
         {
-            foreach (MonoBehaviour mb in go.GetComponents())
+            foreach (MonoBehaviour mb in Engine.Behaviours(go))
                 if (mb.isActiveAndEnabled) Engine.Send(mb, "OnMouseDown");
         }
         public static void PressKey(KeyCode key) { Input.pressed.Add(key); }
@@ -71,14 +71,6 @@ namespace EngineHost
         public static T FindObject<T>() where T : Component
         {
             return Engine.objects.Where(o => !o.destroyed).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
-        }
-    }
-
-    internal static class Extensions
-    {
-        internal static IEnumerable<MonoBehaviour> GetComponents(this GameObject go)
-        {
-            return go.components.OfType<MonoBehaviour>().ToList();
         }
     }
 }
