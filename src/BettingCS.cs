@@ -28,6 +28,7 @@ public class BettingCS : MonoBehaviour {
         }
 
         SetBetText();
+        GameInfo.gBetAmount = iBet;
         SelectBetMode(0);
 	}
 	

@@ -7,8 +7,7 @@ using UnityEngine.SceneManagement;
 public class DiceStoreManager : MonoBehaviour
 {
     /// <summary>
-    /// Count of prize slots filled so far; only slots below this index get their stored face
-    /// restored in Start.
+    /// The slot the next roll fills; Start restores every slot whose face is stored.
     /// </summary>
     public static int DiceStoreStep = 0;
     public Image[] DiceImages;
@@ -24,10 +23,9 @@ public class DiceStoreManager : MonoBehaviour
 
         for (int i = 0; i < DiceImages.Length; i++)
         {
-            if (i < DiceStoreStep)
+            if (PlayerPrefs.HasKey("DiceStoreStep" + i))
             {
                 int num = PlayerPrefs.GetInt("DiceStoreStep" + i, 0);
-                // Missing keys read as 0, so DiceSprites[0] is the face for an unset slot.
                 DiceImages[i].sprite = DiceSprites[num];
             }
         }

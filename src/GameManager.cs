@@ -321,7 +321,7 @@ public class GameManager : MonoBehaviour
     /// still land on its final step. This returns true outside MasterMode and for units off the
     /// board.
     /// </summary>
-    public bool CanMoveUnitForMasterMode(GameObject currentUnitObj, int step)
+    public bool CanMoveUnitForMasterMode(GameObject currentUnitObj, int step, bool enteringHome)
     {
         if (GameInfo.gBetMode != GameInfo.BetMode.MasterMode)
             return true;
@@ -337,11 +337,17 @@ public class GameManager : MonoBehaviour
         if (gpos == -1)
             return true;
 
-        // The scan does not wrap at 52, so the check follows shared-slot order upward from the
-        // start slot.
+        // The scan walks the squares the unit walks, as Player.MoveUnit does: the loop wraps from
+        // 51 to 0, and a move into the home lane steps from 50 into the lane.
+        int nextLocal = posuidInLocal;
         for (int i = 1; i <= step; i++)
         {
-            int nextpos = gpos + i;
+            nextLocal++;
+            if (enteringHome && nextLocal == 51)
+                nextLocal = 52;
+            else if (!enteringHome && nextLocal >= 52)
+                nextLocal -= 52;
+            int nextpos = GetGlobalPos(pid, nextLocal);
             if (i == step && unitCS.JointToken > 0)
             {
                 return true;
@@ -645,14 +651,7 @@ public class GameManager : MonoBehaviour
         
         if (GameInfo.gGameMode == GameInfo.GameMode.Offline)
         {
-            if (pid == 0)
-            {
-                GameOverManager.WinnerName = "Player1";
-            }
-            else
-            {
-                GameOverManager.WinnerName = "Player"+(pid+1);
-            }
+            GameOverManager.WinnerName = PlayerUI[pid].GetComponent<PlayerUI>().ProfileName.text;
             Application.LoadLevel("GameOver");
         }
         else

@@ -25,22 +25,22 @@ public class GameOverManager : MonoBehaviour {
             }
             if (GameInfo.gGameMode ==GameInfo.GameMode.Player4Mode)
             {
-                ProfileManager._Wins4++;
+                ProfileManager._Wins4 = PlayerPrefs.GetInt("4Wins") + 1;
                 PlayerPrefs.SetInt("4Wins", ProfileManager._Wins4);
             }
 
             if (GameInfo.gGameMode == GameInfo.GameMode.PvPMode)
             {
-                ProfileManager._Wins1vs1++;
+                ProfileManager._Wins1vs1 = PlayerPrefs.GetInt("2Wins") + 1;
                 PlayerPrefs.SetInt("2Wins", ProfileManager._Wins1vs1);
             }
 
-            ProfileManager._totalGameplaying++;
-            PlayerPrefs.SetInt("TotalPlaying", ProfileManager._totalGameplaying);
-
-            ProfileManager._GamesWon++;
+            ProfileManager._GamesWon = PlayerPrefs.GetInt("GameWon") + 1;
             PlayerPrefs.SetInt("GameWon", ProfileManager._GamesWon);
         }
+        // Every game that reaches this screen counts as played, won or not.
+        ProfileManager._totalGameplaying = PlayerPrefs.GetInt("TotalPlaying") + 1;
+        PlayerPrefs.SetInt("TotalPlaying", ProfileManager._totalGameplaying);
         AdsSettings.showInterstitialCombination();
     }
 

@@ -175,7 +175,7 @@ public class Player : MonoBehaviour {
             return false;
         }
 
-        if(!GameManager.Instance.CanMoveUnitForMasterMode(units[uid].gameObject, trueNum))
+        if(!GameManager.Instance.CanMoveUnitForMasterMode(units[uid].gameObject, trueNum, CanEnterHome(uid, rolledNum)))
         {
             return false;
         }

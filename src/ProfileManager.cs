@@ -73,7 +73,9 @@ public class ProfileManager : MonoBehaviour {
         }
         if(TWinrate != null)
         {
-            _Winrate = (int)((float)_GamesWon / (float)_totalGameplaying);
+            // No game stored yet reads as one played, so nothing won shows 0%.
+            _totalGameplaying = PlayerPrefs.GetInt("TotalPlaying", 1);
+            _Winrate = _GamesWon * 100 / _totalGameplaying;
             TWinrate.text = _Winrate.ToString()+"%";
         }
         if(TWins1vs1 != null)

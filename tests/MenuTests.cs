@@ -175,12 +175,12 @@ public class MenuTests : EngineTest
         PlayerPrefs.SetInt("GameWon", 3);
         PlayerPrefs.SetInt("2Wins", 2);
         PlayerPrefs.SetInt("4Wins", 1);
+        PlayerPrefs.SetInt("TotalPlaying", 4);
         GameInfo.CoinAmount = 1500;
-        ProfileManager._totalGameplaying = 3;
         On<UIButtonCS>("Profile").OnClickProfile();
         Host.Step();
         ProfileManager profile = Host.FindObject<ProfileManager>();
-        Assert.Equal(new[] { "Guest77", "1500", "0", "1", "4000", "1500", "3", "1%", "2", "1" },
+        Assert.Equal(new[] { "Guest77", "1500", "0", "1", "4000", "1500", "3", "75%", "2", "1" },
             new[] { profile.ProfileName, profile.TCoin, profile.TDiamond, profile.TLevel, profile.TTotalEarning, profile.TCurrentGold,
                 profile.TGamesWon, profile.TWinrate, profile.TWins1vs1, profile.TWins4 }.Select(t => t.text));
 
@@ -233,6 +233,18 @@ public class MenuTests : EngineTest
         store = OpenDiceStore();
         Assert.Equal(faces.Select(f => f.name), store.DiceImages.Take(2).Select(i => i.sprite.name));
         Assert.Null(store.DiceImages[2].sprite);
+
+        for (int day = 3; day <= 4; day++)
+        {
+            PlayerPrefs.SetInt("LastDay", PlayerPrefs.GetInt("LastDay") - 1);
+            store.OnClickDiceRoll();
+            Host.RunSeconds(0.6f);
+            Assert.Equal(store.DiceRollButton.GetComponent<Image>().sprite, store.DiceImages[2].sprite);
+        }
+        Sprite third = store.DiceImages[2].sprite;
+        store.transform.Cast<Transform>().Last().GetComponent<UIButtonCS>().OnClickBackButton();
+        store = OpenDiceStore();
+        Assert.Equal(faces.Select(f => f.name).Append(third.name), store.DiceImages.Select(i => i.sprite.name));
     }
 
     [Fact]

@@ -57,12 +57,12 @@ public class OfflineTests : EngineTest
         Dictionary<string, int> home = new Dictionary<string, int>();
         string winner = Program.PlayOffline(line =>
         {
-            if (line.EndsWith("(home)")) home["Player" + (int.Parse(line.Split(' ')[1]) + 1)] = home.GetValueOrDefault("Player" + (int.Parse(line.Split(' ')[1]) + 1)) + 1;
+            if (line.EndsWith("(home)")) home[line.Split(' ')[1]] = home.GetValueOrDefault(line.Split(' ')[1]) + 1;
         });
         Host.GameLog = true;
 
         Assert.Equal("GameOver", Host.ActiveScene);
-        Assert.Equal(4, home[winner]);
+        Assert.Equal(4, home[winner == "Player1" ? "0" : "2"]);
         Assert.Equal("Win: " + winner, Host.FindObject<GameOverManager>().winner.text);
         Assert.Empty(Host.Errors);
     }
@@ -81,9 +81,10 @@ public class OfflineTests : EngineTest
         betting.OnClickPlayers(3);
         InputField[] fields = betting.PlayerList.Select(r => r.GetComponentInChildren<InputField>()).ToArray();
         fields[0].text = "Ann";
+        fields[2].text = "Cid";
         Host.Step();
         Assert.Equal(new[] { true, true, true, false }, betting.PlayerList.Select(r => r.activeSelf));
-        Assert.Equal(new[] { "Ann", "Player2", "Player3" }, GameInfo.PlayerOfflineNames.Take(3));
+        Assert.Equal(new[] { "Ann", "Player2", "Cid" }, GameInfo.PlayerOfflineNames.Take(3));
         Assert.Equal(new[] { "nocheck", "check", "nocheck" }, betting.PlayerCheckBoxs.Skip(2).Select(i => i.sprite.name));
         Assert.Equal(new[] { "seaticon1", "seaticon2", "seaticon3" }, betting.PlayerCheckIcons.Take(3).Select(i => i.sprite.name));
 
@@ -94,6 +95,13 @@ public class OfflineTests : EngineTest
         Assert.Equal(GameInfo.BetMode.QuickMode, GameInfo.gBetMode);
         Assert.Equal(new[] { true, true, true, false }, Gm.players.Select(p => p.gameObject.activeSelf));
         Assert.Equal("Ann", Gm.PlayerUI[0].GetComponent<PlayerUI>().ProfileName.text);
+
+        Turn(2);
+        Gm.bCanGoHome[2] = true;
+        Place(2, 0, 52);
+        Roll(5);
+        Host.RunSeconds(1);
+        Assert.Equal("Win: Cid", Host.FindObject<GameOverManager>().winner.text);
     }
 
     [Fact]
@@ -279,6 +287,29 @@ public class OfflineTests : EngineTest
     }
 
     [Fact]
+    public void AMasterJointBlocksAcrossTheLoopsStartAndALaneEntryChecksOnlyTheSquaresItWalks()
+    {
+        StartOffline(4, GameInfo.BetMode.MasterMode);
+        Place(0, 1, 1);
+        Place(0, 2, 1);
+        Gm.players[0].units[1].JointToken = Gm.players[0].units[2].JointToken = 1;
+        Turn(1);
+        Place(1, 0, 10);   // global 49, the joint on global 1 four squares on
+        Roll(5);
+        Assert.Equal(10, Pos(1, 0));
+        Assert.Equal(2, Gm.MyPlayerID);
+
+        Place(1, 1, 12);   // global 51, which a token entering seat 0's lane skips
+        Place(1, 2, 12);
+        Gm.players[1].units[1].JointToken = Gm.players[1].units[2].JointToken = 12;
+        Turn(0);
+        Gm.bCanGoHome[0] = true;
+        Place(0, 0, 48);
+        Roll(5);
+        Assert.Equal(54, Pos(0, 0));
+    }
+
+    [Fact]
     public void AMasterJointPairEntersHomeTogetherAndEndsTheGame()
     {
         StartOffline(2, GameInfo.BetMode.MasterMode);
@@ -329,7 +360,7 @@ public class OfflineTests : EngineTest
         Assert.Equal(0, Gm.MyPlayerID);
         Host.RunSeconds(2);
         Assert.Equal("GameOver", Host.ActiveScene);
-        Assert.Equal("Player3", GameOverManager.WinnerName);
+        Assert.Equal("Player2", GameOverManager.WinnerName);
     }
 
     [Fact]

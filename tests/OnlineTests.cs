@@ -47,11 +47,20 @@ public class OnlineTests : EngineTest
     }
 
     [Fact]
-    public void ACreatedRoomThatFillsStartsTheMatchOnEveryClient()
+    public void ACreatedRoomThatFillsStartsTheMatchOnEveryClientForTheStakeShown()
     {
+        PlayerPrefs.SetInt("Coins", 30000);
         StartGame();
         Host.LoadScene("SelectMode");
         Host.Find("1on1").GetComponent<SelectModeCS>().OnClickThisButton();
+        Host.Step();
+        Host.FindObject<BettingCS>().OnClickPlusBet();
+        Host.FindObject<BettingCS>().OnClickPlusBet();
+        Host.FindObject<BettingCS>().OnClickCloseButton();
+        Host.Step();
+        Host.Find("1on1").GetComponent<SelectModeCS>().OnClickThisButton();
+        Host.Step();
+        Assert.Equal("500", Host.FindObject<BettingCS>().betAmount.text);
         Host.FindObject<BettingCS>().OnClickPlayButton();
         Host.Step();
         Assert.Contains("Status: Joining", Host.GuiDrawn);
@@ -74,7 +83,7 @@ public class OnlineTests : EngineTest
         Host.Step(2);
         Assert.Equal(0, Sent("StartTurn").Single().args[0]);
         Assert.Equal(GameManager.Status.MyTurn, Gm.status);
-        Assert.Equal(500, GameInfo.CoinAmount);
+        Assert.Equal(29500, GameInfo.CoinAmount);
     }
 
     [Fact]
@@ -252,8 +261,13 @@ public class OnlineTests : EngineTest
         Assert.Equal("GameOver", Host.ActiveScene);
         Assert.Equal("P1", GameOverManager.WinnerName);
         Assert.Equal(500, GameInfo.CoinAmount);
+        Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefs.GetInt("TotalPlaying"), PlayerPrefs.GetInt("GameWon") });
 
         Fresh();
+        PlayerPrefs.SetInt("GameWon", 5);
+        PlayerPrefs.SetInt("TotalPlaying", 8);
+        ProfileManager._GamesWon = 0;
+        ProfileManager._totalGameplaying = 1;
         Match(false, 1);
         for (int u = 0; u < 3; u++) Place(0, u, 57);
         Place(0, 3, 55);
@@ -262,6 +276,10 @@ public class OnlineTests : EngineTest
         Host.RunSeconds(3);
         Assert.Equal(GameInfo.GetPlayerName(), GameOverManager.WinnerName);
         Assert.Equal(1500, GameInfo.CoinAmount);
+        Host.LoadScene("Profile");
+        Host.Step();
+        ProfileManager profile = Host.FindObject<ProfileManager>();
+        Assert.Equal(new[] { "6", "66%" }, new[] { profile.TGamesWon.text, profile.TWinrate.text });
     }
 
     [Fact]
