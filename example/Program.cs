@@ -17,6 +17,8 @@ public static class Program
         Host.LoadScene(Scenes.First);
         Host.Step(10);
         Say("loaded " + string.Join(", ", Host.LoadedScenes) + "; main panel shown: " + Host.Find("MainPanel").activeSelf);
+        Host.FindObject<UIMenuManager>().OnClickFBButton();
+        Say("FB pressed: signed in " + GameInfo.bFBLogined);
 
         Host.FindObject<UIMenuManager>().OnClickFreeButton();
         Host.Step(2);
@@ -37,9 +39,10 @@ public static class Program
             WebManager.rootDir = backend.UploadsUrl;
             WebManager web = WebManager.SharedInstance();
             web.SendSignUpData("ann", "secret", "ann@example.com", () => Say("signed up as ann"));
-            web.SendSignUpData("ann", "other", "ann2@example.com", () => Say("signed up as ann a second time"));
-            web.SendLoginData("ann", "wrong", () => Say("logged in with a wrong password"));
+            web.SendSignUpData("ann", "other", "ann2@example.com", () => Say("signed up as ann a second time"), () => Say("sign-up as ann a second time refused"));
+            web.SendLoginData("ann", "wrong", () => Say("logged in with a wrong password"), () => Say("login with a wrong password refused"));
             web.SendLoginData("ann", "secret", () => Say("logged in as " + GameInfo.PlayerName));
+            web.SendForgotEmail("ann@example.com");
             web.SendGetLobbyData();
             web.SendGetPromoData();
             web.SendSlotData();

@@ -109,6 +109,7 @@ public static class Scenes
         GameObject main = Obj("MainPanel", canvas, false);
         Add<UIMenuManager>(main);
         Button("Free", main);
+        Button("FB", main);
         Add<UIButtonCS>(Button("Settings", main), b => b.sceneName = "Settings");
         Add<UIButtonCS>(Button("Profile", main), b => b.sceneName = "Profile");
         Add<UIButtonCS>(Button("Coins", main), b => b.sceneName = "PurchaseCoins");

@@ -100,7 +100,7 @@ public class AdsSettings : MonoBehaviour {
 
     internal static void HideBannerAd()
     {
-
+        MyAdmobScript.HideBanner();
     }
 
     public static void UpdateGUI()

@@ -29,6 +29,7 @@ public class MyAdmobScript : MonoBehaviour
 		rewardedVideoID = _rewardedVideoID;
         RequestInterstial();
 		RequestAdmobRewardBasedVideo ();
+		RequestBanner ();
 	}
 
 	internal static void RequestInterstial()

@@ -79,8 +79,7 @@ public class UIButtonCS : MonoBehaviour {
 
     public void OnClickFBLogin()
     {
-        
-        
+        FacebookController.Instance.Login(null, null);
     }
 
     /// <summary>

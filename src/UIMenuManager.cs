@@ -15,6 +15,7 @@ public class UIMenuManager : MonoBehaviour {
 
     public void OnClickFBButton()
     {
+        FacebookController.Instance.Login(null, null);
     }
 
     public void OnClickFreeButton()

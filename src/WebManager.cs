@@ -191,11 +191,13 @@ public class WebManager : MonoBehaviour
         }
         else if (nResult == "0")
         {
-
+            if (OnFailedLogin != null)
+                OnFailedLogin();
         }
         else if (nResult == "2")
         {
-
+            if (OnFailedLogin != null)
+                OnFailedLogin();
         }
 
     }
@@ -366,6 +368,8 @@ public class WebManager : MonoBehaviour
         }
         else if (strSignupResult == "3")
         {
+            if (OnFailedSignup != null)
+                OnFailedSignup();
             return;
         }
 
@@ -375,7 +379,7 @@ public class WebManager : MonoBehaviour
     public void SendForgotEmail(string email)
     {
         var url = HostUrl;
-        url += "?action=getlobbydata";
+        url += "?action=forgot&email=" + email;
         var request = new HTTPRequest(new Uri(url), onRequestFinishedForgot);
         request.UseAlternateSSL = true;
         request.Send();

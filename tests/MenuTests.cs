@@ -184,8 +184,12 @@ public class MenuTests : EngineTest
             new[] { profile.ProfileName, profile.TCoin, profile.TDiamond, profile.TLevel, profile.TTotalEarning, profile.TCurrentGold,
                 profile.TGamesWon, profile.TWinrate, profile.TWins1vs1, profile.TWins4 }.Select(t => t.text));
 
+        int attempts = FacebookController.Instance.loginAttempts;
         profile.OnClickFBLogin();
+        Host.FindObject<UIMenuManager>().OnClickFBButton();
+        On<UIButtonCS>("Coins").OnClickFBLogin();
         Host.Step();
+        Assert.Equal(attempts + 3, FacebookController.Instance.loginAttempts);
         Assert.False(GameInfo.bFBLogined);
         Assert.True(profile.FBButton.activeSelf);
         Assert.Equal("Guest77", profile.ProfileName.text);

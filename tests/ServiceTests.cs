@@ -109,10 +109,9 @@ public class ServiceTests : EngineTest
     public void TheBannerIsRequestedShownHiddenAndDestroyed()
     {
         StartGame();
-        MyAdmobScript.RequestBanner();
         AdsSettings.showBanner();
         Assert.True(MyAdmobScript.bannerView.shown);
-        MyAdmobScript.HideBanner();
+        AdsSettings.HideBannerAd();
         Assert.False(MyAdmobScript.bannerView.shown);
         MyAdmobScript.DestroyBanner();
         Assert.True(MyAdmobScript.bannerView.destroyed);

@@ -30,17 +30,17 @@ public class WebTests : EngineTest, IDisposable
         Assert.Equal("ann@example.com", backend.Users["ann"].DeviceId);
         Assert.Equal(1, PlayerPrefs.GetInt("Registered"));
         PlayerPrefs.DeleteAll();
-        web.SendSignUpData("ann", "pw2", "other@example.com", Done("second signup"));
+        web.SendSignUpData("ann", "pw2", "other@example.com", Done("second signup"), Done("name taken"));
         Assert.False(PlayerPrefs.HasKey("Registered"));
         Assert.Equal("pw1", backend.Users["ann"].Password);
 
-        web.SendLoginData("ann", "wrong", Done("wrong password"));
-        web.SendLoginData("bob", "pw1", Done("unknown user"));
+        web.SendLoginData("ann", "wrong", Done("wrong password"), Done("refused"));
+        web.SendLoginData("bob", "pw1", Done("unknown user"), Done("unknown"));
         Assert.False(web.bLogedIn);
         web.SendLoginData("ann", "pw1", Done("login"));
         Assert.True(web.bLogedIn);
         Assert.Equal("ann", GameInfo.PlayerName);
-        Assert.Equal(new[] { "signup", "login" }, done);
+        Assert.Equal(new[] { "signup", "name taken", "refused", "unknown", "login" }, done);
     }
 
     [Fact]
@@ -73,7 +73,7 @@ public class WebTests : EngineTest, IDisposable
         web.SendDownloadGameData();
         web.SendForgotEmail("ann@example.com");
         Assert.Equal("Brevity", backend.Received("downloadgamedata")[0]["game"]);
-        Assert.Single(backend.Received("getlobbydata"));
+        Assert.Equal("ann@example.com", backend.Received("forgot")[0]["email"]);
 
         web.SendGetLobbyData();
         web.SendGetPromoData();

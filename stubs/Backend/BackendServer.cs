@@ -98,6 +98,8 @@ public sealed class BackendServer : IDisposable
             case "updaterewardaction":
             case "downloadgamedata":
                 return Reply(1);
+            case "forgot":
+                return Reply(Users.Values.Any(u => u.DeviceId == f.GetValueOrDefault("email")) ? 1 : 2);
             case "getlobbydata":
                 return Reply(1, "lklobbybg", "lobby_bg.png", "lkglowimg", "lobby_glow.png", "lkfallingimg", "lobby_falling.png");
             case "getpromodata":
