@@ -53,6 +53,8 @@ public class GameOverManager : MonoBehaviour {
     }
 	public void OnClickHomeButton()
 	{
+		if (PhotonNetwork.connected)
+			PhotonNetwork.LeaveRoom();
 		Application.LoadLevel ("SelectMode");
 	}
 }

@@ -148,8 +148,9 @@ public class PUNMenu : Photon.PunBehaviour
             if (Loading.Instance != null)
                 Loading.Instance.SetState("Searching matching...");
             Debug.Log("Roomname: " + room.name);
-            // Closed rooms are skipped. CallLoadRace closes a room once its match starts.
-            if (!room.open)
+            // Closed rooms are skipped, and rooms made for another number of players. CallLoadRace
+            // closes a room once its match starts.
+            if (!room.open || room.maxPlayers != (GameInfo.gGameMode == GameInfo.GameMode.Player4Mode ? 4 : 2))
             {
                 continue;
             }
@@ -257,7 +258,7 @@ public class PUNMenu : Photon.PunBehaviour
     public override void OnPhotonPlayerConnected(PhotonPlayer newPlayer)
     {
         // Only the master client numbers the players, 0, 1, 2 and so on in playerList order. It
-        // renumbers them on every join and leave.
+        // renumbers them on every join, and on every leave until the match starts.
         if (PhotonNetwork.isMasterClient)
         {
             int count = 0;
@@ -274,7 +275,8 @@ public class PUNMenu : Photon.PunBehaviour
 
     public override void OnPhotonPlayerDisconnected(PhotonPlayer disconnetedPlayer)
     {
-        if (PhotonNetwork.isMasterClient)
+        // Only while the room waits for players: in a match each player keeps its id.
+        if (PhotonNetwork.isMasterClient && PhotonNetwork.room.open)
         {
             int count = 0;
             foreach (PhotonPlayer playerinroom in PhotonNetwork.playerList)

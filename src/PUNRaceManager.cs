@@ -15,6 +15,7 @@ public class PUNRaceManager :  Photon.PunBehaviour
 
     public int[] PosPlayer;
     public bool[] bLeaved;
+    int turnPlayerId;
 
 
     void Start()
@@ -118,6 +119,7 @@ public class PUNRaceManager :  Photon.PunBehaviour
         if (!IsPlayerIndex(playerid))
             return;
 
+        turnPlayerId = playerid;
         GameManager.Instance.RemoteStartTurn(playerid);
     }
 
@@ -268,6 +270,11 @@ public class PUNRaceManager :  Photon.PunBehaviour
         if (PhotonNetwork.room.playerCount == 1)
         {
             GameManager.Instance.GameOver(PosPlayer[GameInfo.MyPlayerID]);
+        }
+        else if (id == turnPlayerId && PhotonNetwork.isMasterClient)
+        {
+            // The leaver held the turn: it passes to the next player still in the room.
+            SendTurnStart(id);
         }
 
     }

@@ -312,7 +312,9 @@ public class Player : MonoBehaviour {
 
         if (currentPosOfUnit[uid] == -1)
         {
-            RegisterMoveUnit(uid, 6, 1);
+            // A token in base is offered only when a six was rolled.
+            if (System.Array.IndexOf(steps, 6, 0, stepssize) >= 0)
+                RegisterMoveUnit(uid, 6, 1);
             return;
         }
 

@@ -96,6 +96,7 @@ public class PlayerUI : MonoBehaviour {
         else
         {
             Transform tEmodi = EmodiManager.Instance.GetEmodiObj(eid);
+            EmodiImage.transform.GetChild(0).gameObject.SetActive(true);
             EmodiImage.transform.GetChild(0).GetChild(0).GetComponent<Text>().text = tEmodi.GetChild(0).GetComponent<Text>().text;
         }
         StartCoroutine(UnShowEmodi(4.0f));

@@ -19,7 +19,7 @@ public class OnlineTests : EngineTest
 
     /// <summary>
     /// A match with the local player joining as the localId-th player (the first creates the room
-    /// through Loading, a later one joins the room the remote master made); the other devices are
+    /// through Loading, a later one joins the room the remote master made and closed); the other devices are
     /// played through the loopback server. Returns the players in turn order.
     /// </summary>
     static PhotonPlayer[] Match(bool four, int localId)
@@ -36,6 +36,7 @@ public class OnlineTests : EngineTest
         for (int i = localId + 1; i < count; i++) players[i] = LoopbackServer.JoinAsRemote(PhotonNetwork.room.name, "P" + i);
         if (localId > 0)
         {
+            PhotonNetwork.room.open = false;
             for (int i = 0; i < count; i++) LoopbackServer.SetProperties(players[i], new Hashtable { { "playerid", i } });
             LoopbackServer.SendRpcFromRemote(players[0], "LoadRace", 0);
         }
@@ -87,7 +88,7 @@ public class OnlineTests : EngineTest
     }
 
     [Fact]
-    public void LoadingJoinsAnOpenRoomOrSaysItIsOffline()
+    public void LoadingJoinsAnOpenRoomOfTheModesSizeOrSaysItIsOffline()
     {
         Host.LoadScene(Scenes.First);
         Host.LoadScene("Loading");
@@ -96,6 +97,7 @@ public class OnlineTests : EngineTest
 
         Fresh();
         LoopbackServer.CreateRoomAsRemote("closed", "Ann", 2, false);
+        LoopbackServer.CreateRoomAsRemote("four", "Bo", 4);
         LoopbackServer.CreateRoomAsRemote("open", "Cid", 2);
         Loading(GameInfo.GameMode.PvPMode);
         Assert.Equal("open", PhotonNetwork.room.name);
@@ -145,12 +147,14 @@ public class OnlineTests : EngineTest
     }
 
     [Fact]
-    public void RollsMovesTurnsAndCapturesGoBothWays()
+    public void RollsMovesTurnsAndCapturesGoBothWaysAndOnlyAnOfferedTokenMoves()
     {
         PhotonPlayer bob = Match(false, 0)[1];
         Place(0, 0, 10);
         Gm.FinishedRollDice(3);
+        Host.Tap(Gm.players[0].units[1].gameObject);
         Host.RunSeconds(3);
+        Assert.Equal(-1, Gm.players[0].currentPosOfUnit[1]);
         Assert.Equal(new object[] { 0, 3 }, Sent("ShowRoll").Single().args);
         Assert.Equal(new object[] { 0, 0, 3, false }, Sent("ShowMoveUnit").Single().args);
         Assert.Equal(1, Sent("StartTurn").Single().args[0]);
@@ -205,10 +209,11 @@ public class OnlineTests : EngineTest
         Assert.Equal(new object[] { 0, 7 }, Sent("ShowEmodi").Single().args);
         Assert.False(EmodiManager.Instance.transform.GetChild(0).gameObject.activeSelf);
 
+        LoopbackServer.SendRpcFromRemote(bob, "ShowEmodi", 1, 2);
         LoopbackServer.SendRpcFromRemote(bob, "ShowEmodi", 1, 6);
         Host.Step(2);
         PlayerUI seat2 = Gm.PlayerUI[2].GetComponent<PlayerUI>();
-        Assert.True(seat2.EmodiImage.gameObject.activeSelf);
+        Assert.True(seat2.EmodiImage.transform.GetChild(0).gameObject.activeSelf);
         Assert.Equal("Good game 6", seat2.EmodiImage.GetComponentInChildren<UnityEngine.UI.Text>().text);
         Host.RunSeconds(4.1f);
         Assert.False(seat2.EmodiImage.gameObject.activeSelf);
@@ -231,18 +236,22 @@ public class OnlineTests : EngineTest
     }
 
     [Fact]
-    public void APlayerWhoLeftIsSkippedAndTheLastOneLeftWinsThePot()
+    public void PlayersKeepTheirIdsALeaversTurnPassesOnAndTheLastOneLeftWinsThePot()
     {
-        PhotonPlayer[] players = Match(true, 0);
+        PhotonPlayer[] players = Match(true, 1);
         Assert.Equal(500, GameInfo.CoinAmount);
-        LoopbackServer.LeaveAsRemote(players[1]);
+        LoopbackServer.LeaveAsRemote(players[0]);   // on its own turn
         Host.Step(2);
-        Assert.Equal("Left", Gm.PlayerUI[1].GetComponent<PlayerUI>().ProfileName.text);
+        Assert.Equal(1, Sent("StartTurn").Single().args[0]);
+        Assert.Equal(GameManager.Status.MyTurn, Gm.status);
+        LoopbackServer.LeaveAsRemote(players[2]);
+        Host.Step(2);
+        Assert.Equal(new[] { GameInfo.GetPlayerName(), "Left", "P3", "Left" }, Gm.PlayerUI.Select(p => p.GetComponent<PlayerUI>().ProfileName.text));
+        LoopbackServer.ClearSent();
         Gm.FinishedRollDice(2);
         Host.Step();
-        Assert.Equal(2, Sent("StartTurn").Single().args[0]);
+        Assert.Equal(3, Sent("StartTurn").Single().args[0]);
 
-        LoopbackServer.LeaveAsRemote(players[2]);
         LoopbackServer.LeaveAsRemote(players[3]);
         Host.RunSeconds(1.5f);
         Assert.Equal("GameOver", Host.ActiveScene);
@@ -251,7 +260,7 @@ public class OnlineTests : EngineTest
     }
 
     [Fact]
-    public void TheOwnerOfTheLastTokenHomeWinsOnBothDevicesAndOnlyTheWinnerIsPaid()
+    public void TheOwnerOfTheLastTokenHomeWinsOnBothDevicesOnlyTheWinnerIsPaidAndHomeLeavesTheRoom()
     {
         PhotonPlayer bob = Match(false, 0)[1];
         for (int u = 0; u < 3; u++) Place(2, u, 57);
@@ -262,6 +271,14 @@ public class OnlineTests : EngineTest
         Assert.Equal("P1", GameOverManager.WinnerName);
         Assert.Equal(500, GameInfo.CoinAmount);
         Assert.Equal(new[] { 1, 0 }, new[] { PlayerPrefs.GetInt("TotalPlaying"), PlayerPrefs.GetInt("GameWon") });
+        string played = PhotonNetwork.room.name;
+        Host.FindObject<GameOverManager>().OnClickHomeButton();
+        Host.Step(2);
+        Host.Find("1on1").GetComponent<SelectModeCS>().OnClickThisButton();
+        Host.FindObject<BettingCS>().OnClickPlayButton();
+        Host.Step(3);
+        Assert.NotEqual(played, PhotonNetwork.room.name);
+        Assert.True(PhotonNetwork.isMasterClient);
 
         Fresh();
         PlayerPrefs.SetInt("GameWon", 5);
