@@ -51,8 +51,9 @@ public class Player : MonoBehaviour {
     {
         if(units[uid].bEnteringHome)
         {
-            // Square 51 is skipped on the move that enters the home lane, and only on that one.
-            if(currentPosOfUnit[uid] < 52)
+            // Square 51 is skipped on the move that enters the home lane from before it; a token
+            // resting on 51 steps straight into the lane.
+            if(currentPosOfUnit[uid] < 51)
                 currentPosOfUnit[uid]++;
             currentPosOfUnit[uid] += steps;
             return;
@@ -382,10 +383,10 @@ public class Player : MonoBehaviour {
         {
             if(enteringHome)
             {
+                units[uid].bEnteringHome = true;
                 if(nextPosWillMove == 51)
                 {
                     nextPosWillMove = 52;
-                    units[uid].bEnteringHome = true;
                 }
                 positions[i - 1] = route.positions[nextPosWillMove];
                 nextPosWillMove++;

@@ -222,6 +222,11 @@ public class OfflineTests : EngineTest
         Assert.Equal(1, Pos(0, 0));
 
         Turn(0);
+        Place(0, 2, 47);
+        Move(0, 2, 4);
+        Assert.Equal(51, Pos(0, 2));
+
+        Turn(0);
         Place(0, 1, 44);
         Place(2, 0, 20);   // global 46, the square token 1 reaches with a 2
         Move(0, 1, 2);
@@ -229,6 +234,11 @@ public class OfflineTests : EngineTest
         Assert.True(Gm.bCanGoHome[0]);
         Move(0, 1, 5);
         Assert.Equal(52, Pos(0, 1));
+
+        Turn(0);
+        Move(0, 2, 2);   // from square 51 straight into the lane
+        Assert.Equal(53, Pos(0, 2));
+        Assert.Equal(Gm.players[0].route.positions[53].position, Gm.players[0].units[2].transform.position);
     }
 
     [Fact]
