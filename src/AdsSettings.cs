@@ -31,7 +31,11 @@ public class AdsSettings : MonoBehaviour {
             return;
         }
 
+#if UNITY_IOS
+		MyAdmobScript.Initialize(admobInterstialIDIOS , admobBannerIDIOS , admobRewardedVideoIOS);
+#else
 		MyAdmobScript.Initialize(admobInterstialIDAndroid , admobBannerIDAndroid , admobRewardedVideoAndroid);
+#endif
 
 		ChartboostSDK.Chartboost.cacheRewardedVideo (ChartboostSDK.CBLocation.Default);
 		ChartboostSDK.Chartboost.cacheInterstitial (ChartboostSDK.CBLocation.Default);

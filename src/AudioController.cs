@@ -27,6 +27,11 @@ public class AudioController : MonoBehaviour
         {
             _myAudioController = this;
         }
+        else if (_myAudioController != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(_myAudioController);
 
         SoundSource = gameObject.AddComponent<AudioSource>();

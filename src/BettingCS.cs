@@ -124,8 +124,7 @@ public class BettingCS : MonoBehaviour {
     {
         if (iBet > GameInfo.GetCoins())
         {
-            SceneManager.LoadSceneAsync("AddingCoin", LoadSceneMode.Additive);
-            SceneManager.SetActiveScene(SceneManager.GetSceneByName("AddingCoin"));
+            StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("AddingCoin", LoadSceneMode.Additive), "AddingCoin"));
             return;
         }
 
@@ -143,24 +142,21 @@ public class BettingCS : MonoBehaviour {
     {
         AudioController.SharedInstance().PlayButtonSound();
         HelpManager.SelectedMode = 0;
-        SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Helping"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive), "Helping"));
     }
 
     public void OnClickHelp2()
     {
         AudioController.SharedInstance().PlayButtonSound();
         HelpManager.SelectedMode = 1;
-        SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Helping"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive), "Helping"));
     }
 
     public void OnClickHelp3()
     {
         AudioController.SharedInstance().PlayButtonSound();
         HelpManager.SelectedMode = 2;
-        SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Helping"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive), "Helping"));
     }
 
 }

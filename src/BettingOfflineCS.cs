@@ -159,23 +159,20 @@ public class BettingOfflineCS : MonoBehaviour
     {
         AudioController.SharedInstance().PlayButtonSound();
         HelpManager.SelectedMode = 0;
-        SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Helping"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive), "Helping"));
     }
     public void OnClickHelp2()
     {
         AudioController.SharedInstance().PlayButtonSound();
         HelpManager.SelectedMode = 1;
-        SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Helping"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive), "Helping"));
     }
 
     public void OnClickHelp3()
     {
         AudioController.SharedInstance().PlayButtonSound();
         HelpManager.SelectedMode = 2;
-        SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Helping"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Helping", LoadSceneMode.Additive), "Helping"));
     }
 
 }

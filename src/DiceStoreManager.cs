@@ -117,7 +117,6 @@ public class DiceStoreManager : MonoBehaviour
     {
         AudioController.SharedInstance().PlayButtonSound();
 
-        SceneManager.LoadSceneAsync("Prize", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Prize"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Prize", LoadSceneMode.Additive), "Prize"));
     }
 }

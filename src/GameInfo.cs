@@ -1,4 +1,6 @@
+using System.Collections;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 public class GameInfo : MonoBehaviour
 {
@@ -134,6 +136,16 @@ public class GameInfo : MonoBehaviour
         return return_value;
     }
 
+
+    /// <summary>
+    /// Makes an additively loaded scene the active one once its load has finished; the engine
+    /// refuses a scene that is still loading.
+    /// </summary>
+    public static IEnumerator SetActiveWhenLoaded(AsyncOperation load, string sceneName)
+    {
+        yield return load;
+        SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneName));
+    }
 
     public static void ToggleSound()
     {

@@ -352,6 +352,11 @@ public class GameManager : MonoBehaviour
             {
                 return true;
             }
+            // The home square keeps every finished token, so a pair that formed there blocks no one.
+            if (nextLocal == 57)
+            {
+                return true;
+            }
             foreach (GameObject u in GUnitsInfo[nextpos])
             {
                 if (u.GetComponent<UnitCS>().JointToken > 0)

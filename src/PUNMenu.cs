@@ -20,11 +20,15 @@ public class PUNMenu : Photon.PunBehaviour
 
     void Awake()
     {
-        // Only the first instance is kept. A later copy marks that first one as persistent, not
-        // itself.
+        // Only the first instance is kept; a later copy is destroyed.
         if (Instant == null)
         {
             Instant = this;
+        }
+        else if (Instant != this)
+        {
+            Destroy(gameObject);
+            return;
         }
         DontDestroyOnLoad(Instant);
     }
@@ -148,14 +152,16 @@ public class PUNMenu : Photon.PunBehaviour
             if (Loading.Instance != null)
                 Loading.Instance.SetState("Searching matching...");
             Debug.Log("Roomname: " + room.name);
-            // Closed rooms are skipped, and rooms made for another number of players. CallLoadRace
-            // closes a room once its match starts.
-            if (!room.open || room.maxPlayers != (GameInfo.gGameMode == GameInfo.GameMode.Player4Mode ? 4 : 2))
+            // Closed rooms are skipped, and rooms made for another number of players or another bet.
+            // CallLoadRace closes a room once its match starts.
+            if (!room.open || room.maxPlayers != (GameInfo.gGameMode == GameInfo.GameMode.Player4Mode ? 4 : 2)
+                || !GameInfo.gBetAmount.Equals(room.customProperties["Bet"]))
             {
                 continue;
             }
             PhotonNetwork.JoinRoom(room.name);
             hadRoom = true;
+            break;
         }
 
         // If no open room is listed, this client creates one and waits as its creator.
@@ -182,6 +188,7 @@ public class PUNMenu : Photon.PunBehaviour
 
         customRoomOptions.MaxPlayers = (byte)amountOfPlayers;
         customRoomOptions.IsOpen = true;
+        customRoomOptions.CustomRoomPropertiesForLobby = new string[] { "Bet" };
 
         // The suffix adds up across calls; a draw of 42 and then 17 gives "realLudoroom4217".
         RoomName += (GameInfo.MyRandomInt(100)).ToString();
@@ -216,7 +223,7 @@ public class PUNMenu : Photon.PunBehaviour
     {
         IsCreater = true;
         Debug.Log("created Room + " + PhotonNetwork.room.name);
-        // The bet is stored on the room so every client in it can read it.
+        // The bet is stored on the room, and listed in the lobby, so every client can read it.
         Hashtable roomProps = new Hashtable() { { "Bet", GameInfo.gBetAmount } };
         PhotonNetwork.room.SetCustomProperties(roomProps);
 

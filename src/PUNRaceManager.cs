@@ -54,11 +54,11 @@ public class PUNRaceManager :  Photon.PunBehaviour
     public void ConfirmLoad()
     {
         loadedPlayers++;
-        if (loadedPlayers == 2 && GameInfo.gGameMode == GameInfo.GameMode.PvPMode)
+        if (loadedPlayers == 2 && GameInfo.gGameMode == GameInfo.GameMode.PvPMode && PhotonNetwork.isMasterClient)
         {
             photonView.RPC("StartTurn", PhotonTargets.All, GameInfo.roomCreatorPlayerId);
         }
-        if (loadedPlayers == 4 && GameInfo.gGameMode == GameInfo.GameMode.Player4Mode)
+        if (loadedPlayers == 4 && GameInfo.gGameMode == GameInfo.GameMode.Player4Mode && PhotonNetwork.isMasterClient)
         {
             photonView.RPC("StartTurn", PhotonTargets.All, GameInfo.roomCreatorPlayerId);
         }

@@ -117,10 +117,13 @@ public class PlayerUI : MonoBehaviour {
         bRolling = true;
         int number = MyRandomInt(6)+1;
         DebugP++;
+#if UNITY_EDITOR
+        // In the editor only, every third of the first twenty rolls is a six.
         if (DebugP % 3 == 0 && DebugP < 20)
         {
             number = 6;
         }
+#endif
         dAnimator.Play(0);
         StartCoroutine(ShowActiveNumber(0.5f, number));
     }
@@ -138,7 +141,7 @@ public class PlayerUI : MonoBehaviour {
 
         if (TurnNumber >= 3)
         {
-            TurnNumber = 1;
+            TurnNumber = 0;
         }
         bRolling = false;
         dAnimator.enabled = false;

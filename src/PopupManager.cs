@@ -27,8 +27,7 @@ public class PopupManager : MonoBehaviour {
 
     public void OnClickSetting()
     {
-        SceneManager.LoadSceneAsync("Settings", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("Settings"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("Settings", LoadSceneMode.Additive), "Settings"));
     }
 
     public void OnClickExit()

@@ -60,9 +60,6 @@ public class SelectModeCS : MonoBehaviour {
 
         }
 
-        SceneManager.LoadSceneAsync("betting", LoadSceneMode.Additive);
-        // Runs right after an async load has only started, so the scene may not be loaded yet when
-        // it is made active.
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("betting"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("betting", LoadSceneMode.Additive), "betting"));
     }
 }

@@ -34,23 +34,19 @@ public class UIButtonCS : MonoBehaviour {
         AudioController.SharedInstance().PlayButtonSound();
         // Recording the overlay name blocks mode selection until the back button resets it to "-".
         GameInfo.currentSceneName = sceneName;
-        SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-        // Made active straight after the async load starts, so the scene may still be loading.
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneName));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive), sceneName));
     }
     public void OnClickPurchaseCoins()
     {
         AudioController.SharedInstance().PlayButtonSound();
         GameInfo.currentSceneName = sceneName;
-        SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneName));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive), sceneName));
     }
     public void OnClickProfile()
     {
         AudioController.SharedInstance().PlayButtonSound();
         GameInfo.currentSceneName = sceneName;
-        SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneName));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive), sceneName));
     }
 
     /// <summary>
@@ -68,8 +64,7 @@ public class UIButtonCS : MonoBehaviour {
     {
         AudioController.SharedInstance().PlayButtonSound();
         GameInfo.currentSceneName = sceneName;
-        SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName(sceneName));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive), sceneName));
     }
 
     public void OnClickRateUsButton()
@@ -87,8 +82,7 @@ public class UIButtonCS : MonoBehaviour {
     /// </summary>
     public void OnClickDiceStoreButton()
     {
-        SceneManager.LoadSceneAsync("DiceStore", LoadSceneMode.Additive);
-        SceneManager.SetActiveScene(SceneManager.GetSceneByName("DiceStore"));
+        StartCoroutine(GameInfo.SetActiveWhenLoaded(SceneManager.LoadSceneAsync("DiceStore", LoadSceneMode.Additive), "DiceStore"));
     }
     
     public void OnClickVideoPlaying()

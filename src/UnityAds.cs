@@ -17,8 +17,12 @@ public class UnityAds : MonoBehaviour {
         {
             instance = this;
         }
-        // Called for every copy, but only the first instance is kept; later copies are not
-        // destroyed.
+        // Only the first instance is kept; a later copy is destroyed.
+        else if (instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(instance);
     }
 

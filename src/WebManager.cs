@@ -74,6 +74,11 @@ public class WebManager : MonoBehaviour
 
             _myWebManager = this;
         }
+        else if (_myWebManager != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(_myWebManager);
     }
 
@@ -158,7 +163,7 @@ public class WebManager : MonoBehaviour
             OnFailedLogin = onFailed;
 
         var url = HostUrl;
-        url += "?action=login&username=" + _username + "&password=" + _password;
+        url += "?action=login&username=" + WWW.EscapeURL(_username) + "&password=" + WWW.EscapeURL(_password);
         Debug.Log("Login Message: " + HostUrl + "?action=login&username=" + _username);
         var request = new HTTPRequest(new Uri(url), onRequestFinishedLogin);
         request.UseAlternateSSL = true;
@@ -168,6 +173,12 @@ public class WebManager : MonoBehaviour
     private void onRequestFinishedLogin(HTTPRequest request, HTTPResponse response)
     {
         Debug.Log("Login Request is finished: ");
+        if (response == null)
+        {
+            if (OnFailedLogin != null)
+                OnFailedLogin();
+            return;
+        }
 
         string result = response.DataAsText;
         Debug.Log("Server: " + result);
@@ -177,6 +188,8 @@ public class WebManager : MonoBehaviour
         if (nResult == "4")
         {
             Debug.Log("database error");
+            if (OnFailedLogin != null)
+                OnFailedLogin();
         }
         else if (nResult == "1")
         {
@@ -208,13 +221,13 @@ public class WebManager : MonoBehaviour
         var url = HostUrl;
         
         url += "?action=updateuserinfo&deviceid=" + deviceID +
-        "&username=" + userName +
+        "&username=" + WWW.EscapeURL(userName) +
         "&password=*&" + "level=" + userLevel +
         "&levelprogress=" + levelProgress +
         "&balance=" + userBalance +
-        "&fbusername=" + fbUserName +
+        "&fbusername=" + WWW.EscapeURL(fbUserName) +
         "&fbconnected=" + fbConnected +
-        "&fbemail=" + fbEmail +
+        "&fbemail=" + WWW.EscapeURL(fbEmail) +
         "&vipstate=" + vipState +
         "&timestamptobevip=" + timeStampObevip +
         "&lastunlockedslot=" + lastUnlockedSlot +
@@ -236,7 +249,7 @@ public class WebManager : MonoBehaviour
         var url = HostUrl;
         
         url += "?action=updateslotaction" +
-        "&username=" + userName +
+        "&username=" + WWW.EscapeURL(userName) +
         "&slotmachineid=" + currentSlotMachineId +
         "&timestamp=" + slotTimeStamp +
         "&bet=" + bet +
@@ -256,7 +269,7 @@ public class WebManager : MonoBehaviour
         var url = HostUrl;
         
         url += "?action=updatepurchaseaction" +
-        "&username=" + userName +
+        "&username=" + WWW.EscapeURL(userName) +
         "&time=" + purchaseTime +
         "&beforebalance=" + beforeBalance +
         "&afterbalance=" + afterBalance +
@@ -339,7 +352,7 @@ public class WebManager : MonoBehaviour
             OnFailedSignup = onFailed;
 
         var url = HostUrl;
-        url += "?action=register&deviceid=" + _email + "&username=" + _username + "&password=" + _password + "&level=1&levelprogress=0&balance=1000&fbusername=*&fbconnected=0&fbemail=*&vipstate=0&timestamptobevip=*&ip=*";
+        url += "?action=register&deviceid=" + WWW.EscapeURL(_email) + "&username=" + WWW.EscapeURL(_username) + "&password=" + WWW.EscapeURL(_password) + "&level=1&levelprogress=0&balance=1000&fbusername=*&fbconnected=0&fbemail=*&vipstate=0&timestamptobevip=*&ip=*";
         Debug.Log("Signup: " + HostUrl + "?action=register&deviceid=" + _email + "&username=" + _username);
         var request = new HTTPRequest(new Uri(url), onRequestFinishedSignUp);
         request.UseAlternateSSL = true;
@@ -348,6 +361,12 @@ public class WebManager : MonoBehaviour
 
     private void onRequestFinishedSignUp(HTTPRequest request, HTTPResponse response)
     {
+        if (response == null)
+        {
+            if (OnFailedSignup != null)
+                OnFailedSignup();
+            return;
+        }
         string result = response.DataAsText;
         JSONNode node = JSON.Parse(result);
 
@@ -356,6 +375,8 @@ public class WebManager : MonoBehaviour
         if (strSignupResult == "4")
         {
             Debug.Log("Server database error");
+            if (OnFailedSignup != null)
+                OnFailedSignup();
             return;
         }
         else if (strSignupResult == "1")
@@ -379,7 +400,7 @@ public class WebManager : MonoBehaviour
     public void SendForgotEmail(string email)
     {
         var url = HostUrl;
-        url += "?action=forgot&email=" + email;
+        url += "?action=forgot&email=" + WWW.EscapeURL(email);
         var request = new HTTPRequest(new Uri(url), onRequestFinishedForgot);
         request.UseAlternateSSL = true;
         request.Send();

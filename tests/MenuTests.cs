@@ -51,11 +51,14 @@ public class MenuTests : EngineTest
     {
         ModeSelect();
         On<UIButtonCS>("Profile").OnClickProfile();
+        Host.Step();
+        Assert.Equal("Profile", Host.ActiveScene);
         On<SelectModeCS>("1on1").OnClickThisButton();
         Assert.False(Host.IsLoaded("betting"));
 
         Host.FindObject<ProfileManager>().transform.Cast<Transform>().Last().GetComponent<UIButtonCS>().OnClickBackButton();
         On<UIButtonCS>("DiceStore").OnClickDiceStoreButton();
+        Host.Step();
         On<SelectModeCS>("4players").OnClickThisButton();
         Assert.False(Host.IsLoaded("betting"));
         Assert.Equal(GameInfo.GameMode.Player4Mode, GameInfo.gGameMode);
@@ -65,7 +68,9 @@ public class MenuTests : EngineTest
         On<SelectModeCS>("1on1").OnClickThisButton();
         Assert.Equal(GameInfo.GameMode.PvPMode, GameInfo.gGameMode);
         Assert.Equal(new[] { "SelectMode", "betting" }, Host.LoadedScenes);
+        Host.Step();
         Assert.Equal("betting", Host.ActiveScene);
+        Assert.Empty(Host.Errors);
     }
 
     static BettingCS OnlineBetting(GameInfo.GameMode mode)

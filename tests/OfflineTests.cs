@@ -320,6 +320,22 @@ public class OfflineTests : EngineTest
     }
 
     [Fact]
+    public void ALoneMasterTokenStillEntersAHomeWhereTwoTokensPaired()
+    {
+        StartOffline(2, GameInfo.BetMode.MasterMode);
+        Gm.bCanGoHome[0] = true;
+        Place(0, 0, 57);
+        Place(0, 1, 56);
+        Place(0, 2, 55);
+        Move(0, 1, 1);
+        Assert.Equal(57, Gm.players[0].units[1].JointToken);
+
+        Turn(0);
+        Move(0, 2, 2);
+        Assert.Equal(57, Pos(0, 2));
+    }
+
+    [Fact]
     public void AMasterJointPairEntersHomeTogetherAndEndsTheGame()
     {
         StartOffline(2, GameInfo.BetMode.MasterMode);

@@ -9,6 +9,9 @@ public class OnlineTests : EngineTest
 {
     static IEnumerable<LoopbackServer.Rpc> Sent(string method) { return LoopbackServer.Sent.Where(r => r.method == method); }
 
+    /// <summary>The room properties another device's PUNMenu lists in the lobby.</summary>
+    static Hashtable Bet(int amount) { return new Hashtable { { "Bet", amount } }; }
+
     static void Loading(GameInfo.GameMode mode)
     {
         StartGame();
@@ -29,7 +32,7 @@ public class OnlineTests : EngineTest
         StartGame();
         GameInfo.gGameMode = four ? GameInfo.GameMode.Player4Mode : GameInfo.GameMode.PvPMode;
         for (int i = 0; i < localId; i++)
-            players[i] = i == 0 ? LoopbackServer.CreateRoomAsRemote("match", "P0", (byte)count) : LoopbackServer.JoinAsRemote("match", "P" + i);
+            players[i] = i == 0 ? LoopbackServer.CreateRoomAsRemote("match", "P0", (byte)count, true, Bet(500)) : LoopbackServer.JoinAsRemote("match", "P" + i);
         Host.LoadScene("Loading");
         Host.Step(3);
         players[localId] = PhotonNetwork.player;
@@ -42,7 +45,9 @@ public class OnlineTests : EngineTest
         }
         Host.Step(3);
         foreach (PhotonPlayer p in players.Where(p => !p.isLocal)) LoopbackServer.SendRpcFromRemote(p, "ConfirmLoad");
+        if (localId > 0) LoopbackServer.SendRpcFromRemote(players[0], "StartTurn", 0);   // only the master starts the first turn
         Host.Step(3);
+        if (localId > 0) Assert.Empty(Sent("StartTurn"));
         LoopbackServer.ClearSent();
         return players;
     }
@@ -88,7 +93,7 @@ public class OnlineTests : EngineTest
     }
 
     [Fact]
-    public void LoadingJoinsAnOpenRoomOfTheModesSizeOrSaysItIsOffline()
+    public void LoadingJoinsAnOpenRoomOfTheModesSizeAndBetOrSaysItIsOffline()
     {
         Host.LoadScene(Scenes.First);
         Host.LoadScene("Loading");
@@ -96,9 +101,10 @@ public class OnlineTests : EngineTest
         Assert.Equal("Your network is offline, Try again..", Host.FindObject<global::Loading>().State.text);
 
         Fresh();
-        LoopbackServer.CreateRoomAsRemote("closed", "Ann", 2, false);
-        LoopbackServer.CreateRoomAsRemote("four", "Bo", 4);
-        LoopbackServer.CreateRoomAsRemote("open", "Cid", 2);
+        LoopbackServer.CreateRoomAsRemote("closed", "Ann", 2, false, Bet(500));
+        LoopbackServer.CreateRoomAsRemote("four", "Bo", 4, true, Bet(500));
+        LoopbackServer.CreateRoomAsRemote("rich", "Dee", 2, true, Bet(5000));
+        LoopbackServer.CreateRoomAsRemote("open", "Cid", 2, true, Bet(500));
         Loading(GameInfo.GameMode.PvPMode);
         Assert.Equal("open", PhotonNetwork.room.name);
         Assert.False(PhotonNetwork.isMasterClient);
@@ -110,7 +116,7 @@ public class OnlineTests : EngineTest
     {
         StartGame();
         for (int i = 0; i < 100; i++) LoopbackServer.CreateRoomAsRemote("realLudoroom" + i, "R" + i, 2, false);
-        LoopbackServer.CreateRoomAsRemote("late", "Ann", 2);
+        LoopbackServer.CreateRoomAsRemote("late", "Ann", 2, true, Bet(500));
         GameInfo.gGameMode = GameInfo.GameMode.PvPMode;
         Host.LoadScene("Loading");
         LoopbackServer.Rooms.Single(r => r.name == "late").open = false;

@@ -39,7 +39,7 @@ public class ServiceTests : EngineTest
     }
 
     [Fact]
-    public void AdNetworksAndTheSupportLoggerStartOnceAndStayAcrossScenes()
+    public void AdNetworksTheSupportLoggerAndTheKeptManagersStartOnceAndStayAcrossScenes()
     {
         StartGame();
         AdsSettings first = Host.FindObject<AdsSettings>();
@@ -50,6 +50,10 @@ public class ServiceTests : EngineTest
         Host.Step();
         Assert.Same(first, Host.FindObject<AdsSettings>());
         Assert.Same(logger, Host.Find("PunSupportLogger").GetComponent<SupportLogging>());
+        Assert.Single(Host.FindObjects<PUNMenu>());
+        Assert.Single(Host.FindObjects<WebManager>());
+        Assert.Single(Host.FindObjects<UnityAds>());
+        Assert.Single(Host.FindObjects<AudioController>());
         Assert.Single(Host.LoadedScenes);
         Assert.True(first);
     }

@@ -41,6 +41,24 @@ public class WebTests : EngineTest, IDisposable
         Assert.True(web.bLogedIn);
         Assert.Equal("ann", GameInfo.PlayerName);
         Assert.Equal(new[] { "signup", "name taken", "refused", "unknown", "login" }, done);
+
+        web.SendSignUpData("Cy Lee", "p&ss#1+", "cy@example.com");
+        Assert.Equal("p&ss#1+", backend.Users["Cy Lee"].Password);
+        Assert.Equal("1000", backend.Received("register").Last()["balance"]);
+        web.SendLoginData("Cy Lee", "p&ss#1+", Done("cy"));
+        Assert.Equal("Cy Lee", GameInfo.PlayerName);
+    }
+
+    [Fact]
+    public void ServerErrorsAndAnUnreachableServerCallTheFailureCallbacks()
+    {
+        web.SendSignUpData("ann", "", "ann@example.com", Done("signup"), Done("signup error"));
+        web.SendLoginData("", "pw", Done("login"), Done("login error"));
+        backend.Dispose();
+        web.SendSignUpData("bob", "pw", "bob@example.com", Done("signup"), Done("signup offline"));
+        web.SendLoginData("bob", "pw", Done("login"), Done("login offline"));
+        Assert.Equal(new[] { "signup error", "login error", "signup offline", "login offline" }, done);
+        Assert.False(web.bLogedIn);
     }
 
     [Fact]

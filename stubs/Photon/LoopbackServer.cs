@@ -77,7 +77,7 @@ public static class LoopbackServer
     internal static Room RoomOf(PhotonPlayer p) { return rooms.FirstOrDefault(r => r.players.Contains(p)); }
     internal static Room NewRoom(string name, RoomOptions options)
     {
-        Room r = new Room { name = name, maxPlayers = options.MaxPlayers, open = options.IsOpen, visible = options.IsVisible };
+        Room r = new Room { name = name, maxPlayers = options.MaxPlayers, open = options.IsOpen, visible = options.IsVisible, propertiesForLobby = options.CustomRoomPropertiesForLobby };
         rooms.Add(r);
         return r;
     }
@@ -88,9 +88,12 @@ public static class LoopbackServer
     public static void ClearSent() { sent.Clear(); }
     public static IReadOnlyList<RoomInfo> Rooms { get { return rooms; } }
 
-    public static PhotonPlayer CreateRoomAsRemote(string roomName, string playerName, byte maxPlayers, bool open = true)
+    /// <summary>A room made by another device; the properties it gives are listed in the lobby.</summary>
+    public static PhotonPlayer CreateRoomAsRemote(string roomName, string playerName, byte maxPlayers, bool open = true, Hashtable lobbyProperties = null)
     {
-        NewRoom(roomName, new RoomOptions { MaxPlayers = maxPlayers, IsOpen = open });
+        lobbyProperties = lobbyProperties ?? new Hashtable();
+        NewRoom(roomName, new RoomOptions { MaxPlayers = maxPlayers, IsOpen = open, CustomRoomPropertiesForLobby = lobbyProperties.Keys.Cast<string>().ToArray() })
+            .SetCustomProperties(lobbyProperties);
         return JoinAsRemote(roomName, playerName);
     }
 

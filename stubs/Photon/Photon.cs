@@ -68,6 +68,7 @@ public class RoomOptions
     public byte MaxPlayers;
     public bool IsOpen = true;
     public bool IsVisible = true;
+    public string[] CustomRoomPropertiesForLobby = new string[0];
 }
 
 public class PhotonPlayer
@@ -101,6 +102,16 @@ public class RoomInfo
     public bool visible = true;
     public int playerCount { get { return players.Count; } }
     internal PhotonPlayer Master { get { return players.OrderBy(p => p.ID).FirstOrDefault(); } }
+    internal string[] propertiesForLobby = new string[0];
+
+    /// <summary>The room as the lobby lists it: of its custom properties, only those named for the lobby.</summary>
+    internal RoomInfo Listed()
+    {
+        RoomInfo listed = new RoomInfo { name = name, maxPlayers = maxPlayers, isOpen = isOpen, visible = visible };
+        listed.players.AddRange(players);
+        foreach (string key in propertiesForLobby.Where(customProperties.ContainsKey)) listed.customProperties[key] = customProperties[key];
+        return listed;
+    }
 }
 
 public class Room : RoomInfo
@@ -218,7 +229,7 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static RoomInfo[] GetRoomList() { return LoopbackServer.rooms.Where(r => r.visible).ToArray(); }
+    public static RoomInfo[] GetRoomList() { return LoopbackServer.rooms.Where(r => r.visible).Select(r => r.Listed()).ToArray(); }
 
     public static bool JoinRoom(string roomName)
     {

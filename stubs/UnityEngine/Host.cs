@@ -72,5 +72,9 @@ namespace EngineHost
         {
             return Engine.objects.Where(o => !o.destroyed).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
         }
+        public static T[] FindObjects<T>() where T : Component
+        {
+            return Engine.objects.Where(o => !o.destroyed).Select(o => o.GetComponent<T>()).Where(c => c != null).ToArray();
+        }
     }
 }

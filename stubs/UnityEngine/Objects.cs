@@ -194,6 +194,8 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
+    /// <summary>A scene load; the load is done when LoadSceneAsync returns, so a coroutine yielding it goes on next frame.</summary>
+    public sealed class AsyncOperation : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;

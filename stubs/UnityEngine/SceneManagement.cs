@@ -15,8 +15,6 @@ namespace UnityEngine.SceneManagement
         public override int GetHashCode() { return (name ?? "").GetHashCode(); }
     }
 
-    public class AsyncOperation { }
-
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) { Engine.LoadScene(sceneName, false); }
