@@ -70,7 +70,7 @@ namespace EngineHost
         }
         public static T FindObject<T>() where T : Component
         {
-            return Engine.objects.Where(o => !o.destroyed).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
+            return FindObjects<T>().FirstOrDefault();
         }
         public static T[] FindObjects<T>() where T : Component
         {
