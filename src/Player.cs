@@ -29,7 +29,7 @@ public class Player : MonoBehaviour {
     public int FinishUnits()
     {
         int counter = 0;
-        for (int i=0; i<4; i++)
+        for (int i=0; i<currentPosOfUnit.Length; i++)
         {
             if (currentPosOfUnit[i] >= 57)
                 counter++;
@@ -39,7 +39,7 @@ public class Player : MonoBehaviour {
 
     public bool Finished4Units()
     {
-        for (int i=0; i<4; i++)
+        for (int i=0; i<currentPosOfUnit.Length; i++)
         {
             if (currentPosOfUnit[i] < 57)
                 return false;
@@ -93,13 +93,13 @@ public class Player : MonoBehaviour {
         {
             temp[i] = -1;
         }
-        int deinHand = 0;
+        int remainingSize = 0;
         for (int i=0; i<stepssize; i++)
         {
             if (steps[i]!=-1)
-                temp[deinHand++] = steps[i];
+                temp[remainingSize++] = steps[i];
         }
-        ActionMove(temp, deinHand);
+        ActionMove(temp, remainingSize);
     }
 
     void RegisterMoveUnit(int uid, int rolledNum, int stepNum)
@@ -271,18 +271,18 @@ public class Player : MonoBehaviour {
 
             for (int i = 0; i < 4; i++)
             {
-                bool bDeinison = false;
+                bool bCanMove = false;
 
                 // four unit work
                 for (int j = 0; j < stepssize; j++)
                 {
                     if (CanMoveUnit(i, steps[j]))
                     {
-                        bDeinison = true;                        
+                        bCanMove = true;                        
                     }                    
                 }
                 
-                if (bDeinison || (currentPosOfUnit[i] == -1 && bIs6))
+                if (bCanMove || (currentPosOfUnit[i] == -1 && bIs6))
                 {
                     HighlightableObject ho = units[i].GetComponentInChildren<HighlightableObject>();
                     if (ho != null)
@@ -304,11 +304,11 @@ public class Player : MonoBehaviour {
 
     public void ActionTouchedUnit(int uid)
     {
-        int[] shot = new int[4];
-        int shotsize = 0;
-        for (int i = 0; i < 4; i++)
+        int[] movableSteps = new int[4];
+        int movableSize = 0;
+        for (int i = 0; i < movableSteps.Length; i++)
         {
-            shot[i] = -1;
+            movableSteps[i] = -1;
         }
 
         if (currentPosOfUnit[uid] == -1)
@@ -323,22 +323,22 @@ public class Player : MonoBehaviour {
         {
             if (CanMoveUnit(uid, steps[j]))
             {
-                shot[shotsize++] = steps[j];
+                movableSteps[movableSize++] = steps[j];
             }
         }
 
-        if (shotsize == 0)
+        if (movableSize == 0)
         {
             Debug.Log("this unit flashed error = " + uid);
             return;
         }
-        if (shotsize == 1)
+        if (movableSize == 1)
         {
-            RegisterMoveUnit(uid, shot[0], shot[0]);
+            RegisterMoveUnit(uid, movableSteps[0], movableSteps[0]);
         }
         else
         {
-            units[uid].ShowMessage(shot[0], shot[1], shot[2]);
+            units[uid].ShowMessage(movableSteps[0], movableSteps[1], movableSteps[2]);
         }
     }
 
