@@ -56,7 +56,7 @@ public class UnitCS : MonoBehaviour {
 		bCanBeCatched = true;
     }
     int tRemoteUnitId;
-    int tRemoteSteps;
+    int moveSteps;
     bool bJointSlave;
 
 	public void SetMaterial(bool token){
@@ -152,7 +152,7 @@ public class UnitCS : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Ignored while a move is already running. tRemoteSteps keeps the step count reported to the
+    /// Ignored while a move is already running. moveSteps keeps the step count reported to the
     /// Player at the end.
     /// </summary>
     public void StartMove(Transform[] t, bool jointslave = false)
@@ -165,7 +165,7 @@ public class UnitCS : MonoBehaviour {
         positions = t;
         posIdx = 0;
         // The step count is the number of squares passed in, e.g. 5 squares means 5 steps.
-        tRemoteSteps = t.Length;
+        moveSteps = t.Length;
         if (GameManager.Instance.status != GameManager.Status.None)
         {
             GameManager.Instance.MovingStarted(uID, t.Length);
@@ -231,7 +231,7 @@ public class UnitCS : MonoBehaviour {
 		
 		    if (posIdx == positions.Length) {		
 			    moving = false;
-                transform.parent.GetComponent<Player>().UpdateUnitInfo(uID, tRemoteSteps);
+                transform.parent.GetComponent<Player>().UpdateUnitInfo(uID, moveSteps);
                 // Sets whether the token can be captured on the square it now rests on.
                 IsPositionedStar (transform.parent.GetComponent<Player>().currentPosOfUnit[uID]);
                 v3CurrentPos = transform.position;
