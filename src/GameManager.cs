@@ -122,8 +122,8 @@ public class GameManager : MonoBehaviour
         }
 
         // Every player may enter home by default. The modes below require a capture first, which
-        // CatchUnit and RemoteCatchPerfom record.
-        for (int i=0; i<4; i++)
+        // CatchUnit and RemoteCatchPerform record.
+        for (int i=0; i<bCanGoHome.Length; i++)
         {
             bCanGoHome[i] = true;
         }
@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour
             || GameInfo.gBetMode == GameInfo.BetMode.QuickMode
             || GameInfo.gBetMode == GameInfo.BetMode.None)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < bCanGoHome.Length; i++)
             {
                 bCanGoHome[i] = false;
             }
@@ -177,10 +177,10 @@ public class GameManager : MonoBehaviour
         i = 0;
         // Groups the units on the landing slot by owner so that each mode's capture rule can count
         // one player's units at a time.
-        ArrayList[] samePlayerCountEach = new ArrayList[4];
-        for (int k = 0; k < 4; k++)
+        ArrayList[] unitsOfPlayer = new ArrayList[4];
+        for (int k = 0; k < unitsOfPlayer.Length; k++)
         {
-            samePlayerCountEach[k] = new ArrayList();
+            unitsOfPlayer[k] = new ArrayList();
         }
 
         foreach (GameObject unit in GUnitsInfo[gpos])
@@ -194,17 +194,17 @@ public class GameManager : MonoBehaviour
                 unit.GetComponent<UnitCS>().SetNormalSize();
             }
             int npid = unit.transform.parent.GetComponent<Player>().PlayerID;
-            samePlayerCountEach[npid].Add(unit);
+            unitsOfPlayer[npid].Add(unit);
             i++;
         }
 
-        for (int n = 0; n < 4; n++)
+        for (int n = 0; n < unitsOfPlayer.Length; n++)
         {
             if (pid == n)
             {
                 if (GameInfo.gBetMode == GameInfo.BetMode.MasterMode)
                 {
-                    if (samePlayerCountEach[n].Count == 2)
+                    if (unitsOfPlayer[n].Count == 2)
                     {
                         // In MasterMode two of the mover's own units on one slot form a joint
                         // token. On these four local positions a second pairing breaks an existing
@@ -212,7 +212,7 @@ public class GameManager : MonoBehaviour
                         if (posuidInLocal == 8 || posuidInLocal == 21 || posuidInLocal == 34 || posuidInLocal == 47)
                         {
                             int duplicateCount = 0;
-                            foreach (GameObject u in samePlayerCountEach[n])
+                            foreach (GameObject u in unitsOfPlayer[n])
                             {
                                 // This checks the moving unit's own JointToken, not u's, so both
                                 // units in the pair get the same result.
@@ -230,14 +230,14 @@ public class GameManager : MonoBehaviour
                         }
                         else
                         {
-                            foreach (GameObject u in samePlayerCountEach[n])
+                            foreach (GameObject u in unitsOfPlayer[n])
                             {
                                 u.GetComponent<UnitCS>().JointToken = posuidInLocal;
                                 u.GetComponent<UnitCS>().SetNormalSize();
                             }
                         }
                     }
-                    else if (samePlayerCountEach[n].Count > 2)
+                    else if (unitsOfPlayer[n].Count > 2)
                     {
                         Debug.Log("iregal moved for master mode");
                     }
@@ -248,7 +248,7 @@ public class GameManager : MonoBehaviour
             {
                 if (unitCS.JointToken > 0)
                 {
-                    foreach (GameObject u in samePlayerCountEach[n])
+                    foreach (GameObject u in unitsOfPlayer[n])
                     {
                         if (u.GetComponent<UnitCS>().bCanBeCatched)
                         {
@@ -258,7 +258,7 @@ public class GameManager : MonoBehaviour
                 }
                 else
                 {
-                    foreach (GameObject u in samePlayerCountEach[n])
+                    foreach (GameObject u in unitsOfPlayer[n])
                     {
                         if (u.GetComponent<UnitCS>().JointToken > 0)
                         {
@@ -275,16 +275,16 @@ public class GameManager : MonoBehaviour
             else if (GameInfo.gBetMode == GameInfo.BetMode.None)
             {
 
-                if (samePlayerCountEach[n].Count == 1)
+                if (unitsOfPlayer[n].Count == 1)
                 {
-                    GameObject u = (GameObject)samePlayerCountEach[n][0];
+                    GameObject u = (GameObject)unitsOfPlayer[n][0];
                     if (u.GetComponent<UnitCS>().bCanBeCatched)
                         CatchUnit(u.GetComponent<UnitCS>().GetPlayerIDofUnit(), u.GetComponent<UnitCS>().uID);
                 }
             }
             else
             {
-                foreach (GameObject u in samePlayerCountEach[n])
+                foreach (GameObject u in unitsOfPlayer[n])
                 {
                     if (u.GetComponent<UnitCS>().bCanBeCatched)
                     {
@@ -312,7 +312,7 @@ public class GameManager : MonoBehaviour
         else
         {
             bCanGoHome[MyPlayerID] = true;
-            players[pid].GetComponent<Player>().units[uid].InitUnit();
+            players[pid].units[uid].InitUnit();
         }
     }
 
@@ -325,8 +325,6 @@ public class GameManager : MonoBehaviour
     {
         if (GameInfo.gBetMode != GameInfo.BetMode.MasterMode)
             return true;
-
-        bool retValue = true;
 
         Player player = currentUnitObj.transform.parent.GetComponent<Player>();
         UnitCS unitCS = currentUnitObj.GetComponent<UnitCS>();
@@ -365,7 +363,7 @@ public class GameManager : MonoBehaviour
                 }
             }
         }
-        return retValue;
+        return true;
     }
 
     /// <summary>
@@ -527,10 +525,10 @@ public class GameManager : MonoBehaviour
         }
     }
 
-    public void RemoteCatchPerfom(int catchpid, int catchedpid, int uid)
+    public void RemoteCatchPerform(int catchpid, int catchedpid, int uid)
     {
         bCanGoHome[catchpid] = true;
-        players[catchedpid].GetComponent<Player>().units[uid].InitUnit();
+        players[catchedpid].units[uid].InitUnit();
     }
 
     /// <summary>

@@ -159,7 +159,7 @@ public class PUNRaceManager :  Photon.PunBehaviour
         if (!IsPlayerIndex(catchpid) || !IsPlayerIndex(catchedpid))
             return;
 
-        GameManager.Instance.RemoteCatchPerfom(PosPlayer[catchpid], PosPlayer[catchedpid], uid);
+        GameManager.Instance.RemoteCatchPerform(PosPlayer[catchpid], PosPlayer[catchedpid], uid);
     }
 
     public void sendCatchInfo(int catchedpid, int uid)
