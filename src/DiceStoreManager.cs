@@ -42,7 +42,7 @@ public class DiceStoreManager : MonoBehaviour
 
     public void OnClickDiceRoll()
     {
-        if (!BCanClickDiceRoll())
+        if (!CanClickDiceRoll())
             return;
 
         AudioController.SharedInstance().PlayButtonSound();
@@ -82,35 +82,32 @@ public class DiceStoreManager : MonoBehaviour
         AudioController.SharedInstance().PlayMatchSound();
     }
 
-    bool BCanClickDiceRoll()
+    bool CanClickDiceRoll()
     {
-        int last_d = PlayerPrefs.GetInt("LastDay", 0);
+        int lastDay = PlayerPrefs.GetInt("LastDay", 0);
 
-        System.DateTime curr_d = System.DateTime.Now;
+        System.DateTime now = System.DateTime.Now;
         // Builds a local-time day key in the form yyyymmdd, so any later calendar day compares
         // larger.
-        int curr_key = curr_d.Year * 10000 + curr_d.Month * 100 + curr_d.Day;
+        int today = now.Year * 10000 + now.Month * 100 + now.Day;
 
-        if (curr_key > last_d)
+        if (today > lastDay)
         {
             // Stored before returning, so a second click on the same day is refused.
-            PlayerPrefs.SetInt("LastDay", curr_key);
+            PlayerPrefs.SetInt("LastDay", today);
             return true;
         }
-        Debug.Log(curr_d);
+        Debug.Log(now);
         return false;
     }
 
 
-    int MyRandomInt(int modd)
+    int MyRandomInt(int max)
     {
         // get four random bytes from generator
         byte[] bytes = System.Guid.NewGuid().ToByteArray();
         // convert four bytes to an integer
-        int for_modd = (System.Math.Abs(System.BitConverter.ToInt32(bytes, 0)));
-
-        int return_value = for_modd % modd;
-        return return_value;
+        return System.Math.Abs(System.BitConverter.ToInt32(bytes, 0)) % max;
     }
 
     public void OnClickPrize()

@@ -71,10 +71,10 @@ public class GameInfo : MonoBehaviour
         // Only gains add to TotalEarning; spending lowers Coins but never the lifetime total.
         if(c > 0)
         {
-            int total_e = PlayerPrefs.GetInt("TotalEarning");
-            total_e += c;
+            int totalEarning = PlayerPrefs.GetInt("TotalEarning");
+            totalEarning += c;
 
-            PlayerPrefs.SetInt("TotalEarning",  total_e);
+            PlayerPrefs.SetInt("TotalEarning",  totalEarning);
         }
 
         CoinAmount += c;
@@ -123,17 +123,14 @@ public class GameInfo : MonoBehaviour
         return PlayerName;
     }
 
-    public static int MyRandomInt(int modd)
+    public static int MyRandomInt(int max)
     {
         // get four random bytes from generator
         byte[] bytes = System.Guid.NewGuid().ToByteArray();
         // convert four bytes to an integer
-        int for_modd = (System.Math.Abs(System.BitConverter.ToInt32(bytes, 0)));
-
-        // The first four GUID bytes as an int, made positive, then taken modulo modd; the result
-        // is 0..modd-1.
-        int return_value = for_modd % modd;
-        return return_value;
+        // The first four GUID bytes as an int, made positive, then taken modulo max; the result
+        // is 0..max-1.
+        return System.Math.Abs(System.BitConverter.ToInt32(bytes, 0)) % max;
     }
 
 

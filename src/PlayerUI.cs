@@ -149,12 +149,11 @@ public class PlayerUI : MonoBehaviour {
         GameManager.Instance.FinishedRollDice(num);
     }
     
-    int MyRandomInt(int modd)
+    int MyRandomInt(int max)
     {        
         byte[] buffer = System.Guid.NewGuid().ToByteArray();
         int iSeed = Mathf.Abs(System.BitConverter.ToInt32(buffer, 0));
-        int randNumb = iSeed % modd;
-        return randNumb;        
+        return iSeed % max;
     }
     /// <summary>
     /// Transform the photo with the given sprite
