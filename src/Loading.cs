@@ -13,7 +13,7 @@ public class Loading : MonoBehaviour {
 	}
 	// Use this for initialization
 	void Start () {
-		PUNMenu.GetInstante().TryJoinGame();
+		PUNMenu.GetInstance().TryJoinGame();
 	}
 	
 	// Update is called once per frame
@@ -23,7 +23,7 @@ public class Loading : MonoBehaviour {
 
 	public void OnClickBack()
 	{
-		PUNMenu.GetInstante().OnClickBackButton ();
+		PUNMenu.GetInstance().OnClickBackButton ();
 	}
 
 	public void SetState(string _state)

@@ -15,27 +15,27 @@ public class PUNMenu : Photon.PunBehaviour
     string RoomName = "realLudoroom";
 
 
-    private static PUNMenu Instant;
+    private static PUNMenu instance;
     // Use this for initialization
 
     void Awake()
     {
         // Only the first instance is kept; a later copy is destroyed.
-        if (Instant == null)
+        if (instance == null)
         {
-            Instant = this;
+            instance = this;
         }
-        else if (Instant != this)
+        else if (instance != this)
         {
             Destroy(gameObject);
             return;
         }
-        DontDestroyOnLoad(Instant);
+        DontDestroyOnLoad(instance);
     }
 
-    public static PUNMenu GetInstante()
+    public static PUNMenu GetInstance()
     {
-        return Instant;
+        return instance;
     }
 
     void Start()
@@ -280,7 +280,7 @@ public class PUNMenu : Photon.PunBehaviour
         }
     }
 
-    public override void OnPhotonPlayerDisconnected(PhotonPlayer disconnetedPlayer)
+    public override void OnPhotonPlayerDisconnected(PhotonPlayer disconnectedPlayer)
     {
         // Only while the room waits for players: in a match each player keeps its id.
         if (PhotonNetwork.isMasterClient && PhotonNetwork.room.open)

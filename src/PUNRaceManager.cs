@@ -25,7 +25,7 @@ public class PUNRaceManager :  Photon.PunBehaviour
         Debug.Log("Created car");
 
         bLeaved = new bool[4];
-        for(int i=0; i< 4; i++)
+        for(int i=0; i< bLeaved.Length; i++)
         {
             bLeaved[i] = false;
         }
@@ -98,7 +98,7 @@ public class PUNRaceManager :  Photon.PunBehaviour
                 Debug.Log("creator: " + GameInfo.roomCreatorPlayerId);
 
             // Each player sits as far round the board from the local one as it is in turn order.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < PosPlayer.Length; i++)
             {
                 PosPlayer[i] = (i - GameInfo.MyPlayerID + PosPlayer.Length) % PosPlayer.Length;
             }
@@ -165,7 +165,7 @@ public class PUNRaceManager :  Photon.PunBehaviour
     public void sendCatchInfo(int catchedpid, int uid)
     {
 
-        for (int i = 0; i < 4; i++)
+        for (int i = 0; i < PosPlayer.Length; i++)
             if (PosPlayer[i] == catchedpid)
             {
                 photonView.RPC("CatchInfo", PhotonTargets.All, GameInfo.MyPlayerID, i, uid);
@@ -259,10 +259,10 @@ public class PUNRaceManager :  Photon.PunBehaviour
     }
 
 
-    public override void OnPhotonPlayerDisconnected(PhotonPlayer disconnetedPlayer)
+    public override void OnPhotonPlayerDisconnected(PhotonPlayer disconnectedPlayer)
     {
 
-        int id = (int)disconnetedPlayer.customProperties["playerid"];
+        int id = (int)disconnectedPlayer.customProperties["playerid"];
         bLeaved[id] = true;
 
         GameManager.Instance.DisconnectedPlayer(PosPlayer[id]);
