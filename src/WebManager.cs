@@ -12,8 +12,8 @@ public class WebManager : MonoBehaviour
 {
 
     public static string HostUrl = "http://game-backend.example/service/api.php";
-    private Action OnCompltedLogin;
-    private Action OnCompltedSignup;
+    private Action OnCompletedLogin;
+    private Action OnCompletedSignup;
     private Action OnFailedLogin;
     private Action OnFailedSignup;
     private static WebManager _myWebManager;
@@ -157,7 +157,7 @@ public class WebManager : MonoBehaviour
     public void SendLoginData(string _username, string _password, Action onComplete = null, Action onFailed = null)
     {
         if (onComplete != null)
-            OnCompltedLogin = onComplete;
+            OnCompletedLogin = onComplete;
 
         if (onFailed != null)
             OnFailedLogin = onFailed;
@@ -184,7 +184,7 @@ public class WebManager : MonoBehaviour
         Debug.Log("Server: " + result);
         JSONNode node = JSON.Parse(result);
 
-        String nResult = (string)node["success"];
+        String nResult = node["success"];
         if (nResult == "4")
         {
             Debug.Log("database error");
@@ -193,13 +193,13 @@ public class WebManager : MonoBehaviour
         }
         else if (nResult == "1")
         {
-            string NewName = (string)node["username"];
+            string NewName = node["username"];
             bLogedIn = true;
 
             GameInfo.PlayerName = NewName;
 
-            if (OnCompltedLogin != null)
-                OnCompltedLogin();
+            if (OnCompletedLogin != null)
+                OnCompletedLogin();
             return;
         }
         else if (nResult == "0")
@@ -321,13 +321,13 @@ public class WebManager : MonoBehaviour
             Debug.Log("Server: " + result);
             JSONNode node = JSON.Parse(result);
 
-            var m_strDloadSuccess = (string)node["success"];
-            Debug.Log("Download Sucess result: " + m_strDloadSuccess);
-            if (m_strDloadSuccess == "2")
+            var strDownloadResult = (string)node["success"];
+            Debug.Log("Download Sucess result: " + strDownloadResult);
+            if (strDownloadResult == "2")
             {
                 Debug.Log("Server error");
             }
-            else if (m_strDloadSuccess == "1")
+            else if (strDownloadResult == "1")
             {
                 
             }
@@ -346,7 +346,7 @@ public class WebManager : MonoBehaviour
     public void SendSignUpData(string _username, string _password, String _email, Action onComplete = null, Action onFailed = null)
     {
         if (onComplete != null)
-            OnCompltedSignup = onComplete;
+            OnCompletedSignup = onComplete;
 
         if (onFailed != null)
             OnFailedSignup = onFailed;
@@ -370,7 +370,7 @@ public class WebManager : MonoBehaviour
         string result = response.DataAsText;
         JSONNode node = JSON.Parse(result);
 
-        String strSignupResult = (string)node["success"];
+        String strSignupResult = node["success"];
         Debug.Log("registerMsg: " + strSignupResult);
         if (strSignupResult == "4")
         {
@@ -382,8 +382,8 @@ public class WebManager : MonoBehaviour
         else if (strSignupResult == "1")
         {
             PlayerPrefs.SetInt("Registered", 1);
-            if (OnCompltedSignup != null)
-                OnCompltedSignup();
+            if (OnCompletedSignup != null)
+                OnCompletedSignup();
 
             return;
         }
@@ -412,7 +412,7 @@ public class WebManager : MonoBehaviour
         JSONNode node = JSON.Parse(result);
 
         Debug.Log(result);
-        String strResult = (string)node["success"];
+        String strResult = node["success"];
 
         Hashtable parameters = new Hashtable()
       {
@@ -494,9 +494,9 @@ public class WebManager : MonoBehaviour
         }).Send();
     }
 
-    public void UpdateTextureImage(UITexture image, string urlLobbyImage)
+    public void UpdateTextureImage(UITexture image, string url)
     {
-        new HTTPRequest(new Uri(urlLobbyImage), (request, response) =>
+        new HTTPRequest(new Uri(url), (request, response) =>
         {
             image.mainTexture = response.DataAsTexture2D;
         }).Send();
@@ -514,9 +514,9 @@ public class WebManager : MonoBehaviour
         UpdateTextureFallingImage(urlLobbyImageFalling);
     }
 
-    public void UpdateTextureFadeImage(string urlLobbyImage)
+    public void UpdateTextureFadeImage(string url)
     {
-        new HTTPRequest(new Uri(urlLobbyImage), (request, response) =>
+        new HTTPRequest(new Uri(url), (request, response) =>
         {
             for (int i = 0; i < FadeTexture.Length; i++)
             {
@@ -525,9 +525,9 @@ public class WebManager : MonoBehaviour
         }).Send();
     }
 
-    public void UpdateTextureFallingImage(string urlLobbyImage)
+    public void UpdateTextureFallingImage(string url)
     {
-        new HTTPRequest(new Uri(urlLobbyImage), (request, response) =>
+        new HTTPRequest(new Uri(url), (request, response) =>
         {
             for (int i = 0; i < FallingTexture.Length; i++)
             {
