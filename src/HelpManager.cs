@@ -32,10 +32,10 @@ public class HelpManager : MonoBehaviour {
 		TextObj1.GetComponent<Text> ().enabled = visible;
 		TextObj2.GetComponent<Text> ().enabled = visible;
 
-        Color CharColor = new Color(255f, 255f, 255f, 0.2f);
-        Color CharLight = new Color(255f, 255f, 255f, 255f);
+        Color dimColor = new Color(255f, 255f, 255f, 0.2f);
+        Color litColor = new Color(255f, 255f, 255f, 255f);
 
-        Modes[mode].GetComponent<Image>().color = visible ? CharLight : CharColor;
+        Modes[mode].GetComponent<Image>().color = visible ? litColor : dimColor;
     }
 
     public void OnClickClassic()

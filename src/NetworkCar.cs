@@ -19,9 +19,8 @@ public class NetworkCar : Photon.PunBehaviour
         // it is.
         if (!photonView.isMine)
         {
-            Vector3 tempPos = correctPlayerPos;
             // Each step covers deltaTime*4 of the gap; at 0.02 s that is 8%.
-            transform.position = Vector3.Lerp(transform.position, tempPos, Time.deltaTime * 4);
+            transform.position = Vector3.Lerp(transform.position, correctPlayerPos, Time.deltaTime * 4);
             transform.rotation = Quaternion.Lerp(transform.rotation, correctPlayerRot, Time.deltaTime * 4);
         }
     }

@@ -14,13 +14,13 @@ public class ToggleButtonCS : MonoBehaviour {
         Vibration
     }
 
-    private Image thisTexture = null;
+    private Image thisImage = null;
     public Sprite TextureOn;
     public Sprite TextureOff;
     public ButtonType buttonType;
 	// Use this for initialization
 	void Start () {
-		thisTexture = this.GetComponent<Image>();
+		thisImage = this.GetComponent<Image>();
 
     }
 	
@@ -30,33 +30,33 @@ public class ToggleButtonCS : MonoBehaviour {
         if (buttonType == ButtonType.Sound)
         {
             if (GameInfo.SoundOn == true)
-                thisTexture.sprite = TextureOn;
+                thisImage.sprite = TextureOn;
             else
-                thisTexture.sprite = TextureOff;
+                thisImage.sprite = TextureOff;
         }
 
         if (buttonType == ButtonType.Music)
         {
             if (GameInfo.MusicOn == true)
-                thisTexture.sprite = TextureOn;
+                thisImage.sprite = TextureOn;
             else
-                thisTexture.sprite = TextureOff;
+                thisImage.sprite = TextureOff;
         }
 
         if (buttonType == ButtonType.Notification)
         {
             if (GameInfo.NotificationOn == true)
-                thisTexture.sprite = TextureOn;
+                thisImage.sprite = TextureOn;
             else
-                thisTexture.sprite = TextureOff;
+                thisImage.sprite = TextureOff;
         }
 
         if (buttonType == ButtonType.Vibration)
         {
             if (GameInfo.VibrationOn == true)
-                thisTexture.sprite = TextureOn;
+                thisImage.sprite = TextureOn;
             else
-                thisTexture.sprite = TextureOff;
+                thisImage.sprite = TextureOff;
         }
     }
 
