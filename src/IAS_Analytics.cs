@@ -19,37 +19,37 @@ public class IAS_Grouping
 public class IAS_Analytics
     {
 
-        private string SWH;
-        private string DID;
+        private string screenResolution;
+        private string deviceId;
 
-        private string PID;
-        private string BID;
-        private string AVR;
-        private string SLA;
+        private string trackingId;
+        private string bundleId;
+        private string appVersion;
+        private string systemLanguage;
 
 
         public IAS_Analytics()
         {
 
-            SWH = Screen.width + "x" + Screen.height;
-            DID = WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
+            screenResolution = Screen.width + "x" + Screen.height;
+            deviceId = WWW.EscapeURL(SystemInfo.deviceUniqueIdentifier);
 
 
-            PID = WWW.EscapeURL("YOUR_ANALYTICS_TRACKING_ID");
-            BID = WWW.EscapeURL(IAS_Manager.Instance.BundleID);
-            AVR = WWW.EscapeURL(IAS_Manager.Instance.AppVersion);
-            SLA = Application.systemLanguage.ToString().ToLower();
+            trackingId = WWW.EscapeURL("YOUR_ANALYTICS_TRACKING_ID");
+            bundleId = WWW.EscapeURL(IAS_Manager.Instance.BundleID);
+            appVersion = WWW.EscapeURL(IAS_Manager.Instance.AppVersion);
+            systemLanguage = Application.systemLanguage.ToString().ToLower();
 
 
         }
 
 
 
-        public void LogEvent(string C, string A, string L = null, int V = 0)
+        public void LogEvent(string category, string action, string label = null, int value = 0)
         {
-            C = WWW.EscapeURL(C);
-            A = WWW.EscapeURL(A);
-            L = WWW.EscapeURL(L);
+            category = WWW.EscapeURL(category);
+            action = WWW.EscapeURL(action);
+            label = WWW.EscapeURL(label);
 
 
             string url = string.Empty;
@@ -57,25 +57,25 @@ public class IAS_Analytics
 
 
             url += "http://www.google-analytics.com/collect?v=1";
-            url += "&ul=" + SLA;
+            url += "&ul=" + systemLanguage;
             url += "&t=event";
-            url += "&sr=" + SWH;
-            url += "&an=" + BID;
+            url += "&sr=" + screenResolution;
+            url += "&an=" + bundleId;
 
 
-            url += "&tid=" + PID;
-            url += "&aid=" + BID;
-            url += "&cid=" + DID;
+            url += "&tid=" + trackingId;
+            url += "&aid=" + bundleId;
+            url += "&cid=" + deviceId;
 
             url += "&_u=.sB";
-            url += "&av=" + AVR;
+            url += "&av=" + appVersion;
             url += "&_v=ma1b3";
 
 
-            url += "&ec=" + C;
-            url += "&ea=" + A;
-            url += "&ev=" + V;
-            url += "&el=" + L;
+            url += "&ec=" + category;
+            url += "&ea=" + action;
+            url += "&ev=" + value;
+            url += "&el=" + label;
 
             url += "&qt=2500";
 
@@ -87,28 +87,28 @@ public class IAS_Analytics
         }
 
 
-        public void LogError(string D, bool F = false)
+        public void LogError(string description, bool fatal = false)
         {
-            D = WWW.EscapeURL(D);
+            description = WWW.EscapeURL(description);
 
             string url = string.Empty;
 
             url += "http://www.google-analytics.com/collect?v=1";
-            url += "&ul=" + SLA;
+            url += "&ul=" + systemLanguage;
             url += "&t=exception";
-            url += "&sr=" + SWH;
-            url += "&an=" + BID;
+            url += "&sr=" + screenResolution;
+            url += "&an=" + bundleId;
 
-            url += "&tid=" + PID;
-            url += "&aid=" + BID;
-            url += "&cid=" + DID;
+            url += "&tid=" + trackingId;
+            url += "&aid=" + bundleId;
+            url += "&cid=" + deviceId;
 
             url += "&_u=.sB";
-            url += "&av=" + AVR;
+            url += "&av=" + appVersion;
             url += "&_v=ma1b3";
 
-            url += "&exd=" + D;
-            url += "&exf=" + (F ? 1 : 0);
+            url += "&exd=" + description;
+            url += "&exf=" + (fatal ? 1 : 0);
             url += "&qt=2500";
 
             url += "&z=185";
