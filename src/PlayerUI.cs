@@ -12,7 +12,7 @@ public class PlayerUI : MonoBehaviour {
 
     public GameObject dButton;
     public Animator dAnimator;
-    private static int DebugP = 0;
+    private static int debugRollCount = 0;
     public Sprite[] NumberSp;
     int TurnNumber;
     bool bRolling;
@@ -116,10 +116,10 @@ public class PlayerUI : MonoBehaviour {
         dAnimator.enabled = true;
         bRolling = true;
         int number = MyRandomInt(6)+1;
-        DebugP++;
+        debugRollCount++;
 #if UNITY_EDITOR
         // In the editor only, every third of the first twenty rolls is a six.
-        if (DebugP % 3 == 0 && DebugP < 20)
+        if (debugRollCount % 3 == 0 && debugRollCount < 20)
         {
             number = 6;
         }

@@ -49,8 +49,8 @@ public class ShowStatusWhenConnecting : MonoBehaviour
         string result = string.Empty;
         // Cycles from 0 to 3 dots three times a second; at 2.5 s this is 7.5 % 4 = 3.5, which
         // floors to 3.
-        int frac = Mathf.FloorToInt((Time.timeSinceLevelLoad*3)%4);
-        for (int i=0; i<frac; i++)
+        int dotCount = Mathf.FloorToInt((Time.timeSinceLevelLoad*3)%4);
+        for (int i=0; i<dotCount; i++)
         {
             result += " .";
         }
